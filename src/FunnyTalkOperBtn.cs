@@ -1,0 +1,28 @@
+using UnityEngine;
+using PeldaVio.Comm;
+using PeldaVio.GLBase;
+
+public class FunnyTalkOperBtn : uiControl
+{
+    public UILabel funnyTalkLabel;
+    public string funnyTalkID;
+
+	void Start () {}
+	
+	void Update () {}
+
+    void OnClick()
+    {
+        // An empty ID sends nothing. If funnyTalkID is null, the Length check throws instead of
+        // skipping.
+        if (this.funnyTalkID != string.Empty && this.funnyTalkID.Length > 0)
+        {
+            PeldaVio.Comm.GameClient gc = GameManage.m_GameClient;
+            // Sends "F" followed by the ID, then hides the quick-chat buttons and plays the sound
+            // locally for seat 0.
+            gc.sendDataToGameClient("F" + this.funnyTalkID);
+            UIManage.getInstance().SetFunnyTalkBtnsVisible(false);
+            UIManage.getInstance().doPlayFunnyTalkSound(0, funnyTalkID, funnyTalkLabel.text);
+        }
+    }
+}
