@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PeldaVio.Comm;
 
 /// <summary>
 /// Maps each clip's asset name to its slot in ResAudio so sounds can be looked up by name; lookups

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PeldaVio.Comm;
 
 /// <summary>
 /// Tile base that runs one colour fade and one eased move at a time, each able to fire a named

@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Text;
 using System.Timers;
 using System.Net.Sockets;
-using PeldaVio.Comm;
-using PeldaVio.GLBase;
+using JGame.Comm;
 
 public class ClientAction
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using KBEngine;
-using PeldaVio.Comm;
 
 public class DeskShowZhuang : MonoBehaviour
 {

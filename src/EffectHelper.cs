@@ -1,5 +1,4 @@
 using UnityEngine;
-using PeldaVio.Comm;
 
 /// <summary>
 /// Spawns short-lived action effects with their sounds. Every spawned object is destroyed on a

@@ -1,6 +1,5 @@
 using UnityEngine;
-using PeldaVio.Comm;
-using PeldaVio.GLBase;
+using JGame.Comm;
 
 public class FunnyTalkOperBtn : uiControl
 {
@@ -17,7 +16,7 @@ public class FunnyTalkOperBtn : uiControl
         // skipping.
         if (this.funnyTalkID != string.Empty && this.funnyTalkID.Length > 0)
         {
-            PeldaVio.Comm.GameClient gc = GameManage.m_GameClient;
+            JGame.Comm.GameClient gc = GameManage.m_GameClient;
             // Sends "F" followed by the ID, then hides the quick-chat buttons and plays the sound
             // locally for seat 0.
             gc.sendDataToGameClient("F" + this.funnyTalkID);

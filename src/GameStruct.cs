@@ -1,7 +1,5 @@
 using UnityEngine;
-using PeldaVio.GLBase;
 using System.Net.Sockets;
-using PeldaVio.Comm;
 
 public class RenderInfo
 {

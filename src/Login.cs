@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PeldaVio.Comm;
+using JGame.Comm;
 using System;
 
 public class Login : MonoBehaviour

@@ -5,10 +5,6 @@ using System.Text;
 
 using UnityEngine;
 
-using cyvifen_GameClient;
-using CYVIFEN.HHMJProto;
-using cyvifen_game_client;
-using hhmj_client;
 
 public class MJGame : MonoBehaviour {
 

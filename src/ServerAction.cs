@@ -63,7 +63,7 @@ public class ServerAction : MonoBehaviour
         // game keys.
         if (datastr[0] == 'A')
         {
-            GameSdkConfig.SaveGameKeys(PeldaVio.Comm.GlobalVar.GAME_ID, datastr.Substring(1));
+            GameSdkConfig.SaveGameKeys(JGame.Comm.GlobalVar.GAME_ID, datastr.Substring(1));
         }
         else if (datastr[0] == 'B')
         {         

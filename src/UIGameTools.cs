@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using dp8_game_client;
 using System.Text;
-using hhmj_client;
 using UnityEngine;
 
 public class UIGameTools : uiControl

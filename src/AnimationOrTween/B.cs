@@ -11,7 +11,6 @@ public enum MJColor {
 	feng
 }
 
-public delegate void MajiangEvent (Majiang aniMJ);
  public enum MajiangOper {
     GUO = 22,
     ZUAN = 4,//钻
@@ -79,7 +78,6 @@ public enum SoundType { backSound, deskSound, majiangSound, effectSound, uiSound
 
 public delegate void UIAnimationEvent (GameObject ani);
 
-public delegate void UIMajiangEvent (UIMaJiang aniMJ);
 
 namespace AnimationOrTween {
     public enum Direction {

@@ -1,9 +1,8 @@
-using PeldaVio.Comm;
-using PeldaVio.HhMjClient;
+using JGame.Comm;
 
 namespace HhMjClient
 {
-	internal class TableWin_lr:PeldaVio.HhMjClient.TableWin_lr
+	internal class TableWin_lr:JGame.HhMjClient.TableWin_lr
 	{
 		public TableWin_lr(GameClient app, int tablenum): 
 			base(app, tablenum)

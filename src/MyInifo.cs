@@ -1,0 +1,6 @@
+/// <summary>
+/// Logged-in user's info (GameManage.MyGameInfo).
+/// </summary>
+public class MyInifo
+{
+}

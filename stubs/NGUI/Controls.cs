@@ -1,0 +1,157 @@
+// Stand-in for NGUI 2.x (not the real NGUI): input, checkbox, slider, button colour, event listener,
+// camera selection and NGUITools. Events arrive as Unity messages (SendMessage "OnClick" etc.).
+using UnityEngine;
+
+/// <summary>The input's text is the text of its label.</summary>
+public class UIInput : MonoBehaviour
+{
+    /// <summary>Found on this object or a child (made as child "Label" when missing).</summary>
+    public UILabel label;
+    public int maxChars;
+    public bool selected { get; private set; }
+
+    public string text
+    {
+        get => Label().text;
+        set { string v = value ?? ""; if (maxChars > 0 && v.Length > maxChars) v = v.Substring(0, maxChars); Label().text = v; }
+    }
+
+    void Awake() => Label();
+
+    UILabel Label()
+    {
+        if (label != null) return label;
+        var own = GetComponents<UILabel>();
+        if (own.Length > 0) return label = own[0];
+        foreach (var l in GetComponentsInChildren<UILabel>(true)) return label = l;
+        return label = transform.Find("Label").GetComponent<UILabel>();
+    }
+
+    void OnSelect(bool isSelected) => selected = isSelected;
+}
+
+public class UICheckbox : MonoBehaviour
+{
+    /// <summary>When set, the checkboxes under it are one group: checking one unchecks the others.</summary>
+    public Transform radioButtonRoot;
+    /// <summary>Shown when checked (optional).</summary>
+    public UISprite checkSprite;
+    /// <summary>Gets functionName(bool) when the state changes (optional, as NGUI's inspector wiring).</summary>
+    public GameObject eventReceiver;
+    public string functionName = "OnActivate";
+    public bool optionCanBeNone;
+    bool isCheckedValue;
+
+    public bool isChecked
+    {
+        get => isCheckedValue;
+        set
+        {
+            if (value == isCheckedValue) return;
+            if (value && radioButtonRoot != null)
+                foreach (var other in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
+                    if (other != this && other.radioButtonRoot == radioButtonRoot && other.isChecked) other.isChecked = false;
+            isCheckedValue = value;
+            if (checkSprite != null) checkSprite.enabled = value;
+            if (eventReceiver != null && !string.IsNullOrEmpty(functionName)) eventReceiver.SendMessage(functionName, value);
+        }
+    }
+
+    void OnClick()
+    {
+        if (!enabled) return;
+        if (radioButtonRoot != null && isChecked && !optionCanBeNone) return;
+        isChecked = !isChecked;
+    }
+}
+
+public class UISlider : MonoBehaviour
+{
+    float value = 1f;
+    /// <summary>0..1.</summary>
+    public float sliderValue { get => value; set => this.value = Mathf.Clamp01(value); }
+}
+
+public class UIButtonColor : MonoBehaviour
+{
+    /// <summary>The object whose widget is tinted; defaults to this button's own object.</summary>
+    public GameObject tweenTarget;
+    public Color hover = new Color(0.6f, 1f, 0.2f, 1f);
+    public Color pressed = Color.grey;
+    public float duration = 0.2f;
+
+    void Awake() { if (tweenTarget == null) tweenTarget = gameObject; }
+}
+
+/// <summary>Runs its delegates when the object receives OnClick / OnSelect / OnPress / OnHover / OnSubmit.</summary>
+public class UIEventListener : MonoBehaviour
+{
+    public delegate void VoidDelegate(GameObject go);
+    public delegate void BoolDelegate(GameObject go, bool state);
+
+    public object parameter;
+    public VoidDelegate onSubmit;
+    public VoidDelegate onClick;
+    public VoidDelegate onDoubleClick;
+    public BoolDelegate onHover;
+    public BoolDelegate onPress;
+    public BoolDelegate onSelect;
+
+    void OnSubmit() { if (onSubmit != null) onSubmit(gameObject); }
+    void OnClick() { if (onClick != null) onClick(gameObject); }
+    void OnDoubleClick() { if (onDoubleClick != null) onDoubleClick(gameObject); }
+    void OnHover(bool isOver) { if (onHover != null) onHover(gameObject, isOver); }
+    void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
+    void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
+
+    /// <summary>The object's listener, added when it has none.</summary>
+    public static UIEventListener Get(GameObject go)
+    {
+        var found = go.GetComponents<UIEventListener>();
+        return found.Length > 0 ? found[0] : go.AddComponent<UIEventListener>();
+    }
+}
+
+public class UICamera : MonoBehaviour
+{
+    static GameObject selected;
+
+    /// <summary>Setting it sends OnSelect(false) to the old object (while it is still selected),
+    /// then OnSelect(true) to the new one.</summary>
+    public static GameObject selectedObject
+    {
+        get => selected;
+        set
+        {
+            if (selected == value) return;
+            if (selected != null) selected.SendMessage("OnSelect", false);
+            selected = value;
+            if (selected != null) selected.SendMessage("OnSelect", true);
+        }
+    }
+
+    public static GameObject hoveredObject;
+    public static Vector2 lastTouchPosition;
+}
+
+public static class NGUITools
+{
+    /// <summary>Activates or deactivates the object and all its children.</summary>
+    public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActiveRecursively(state); }
+    public static bool GetActive(GameObject go) => go != null && go.activeInHierarchy;
+
+    public static GameObject AddChild(GameObject parent)
+    {
+        var go = new GameObject("GameObject");
+        if (parent != null) { go.transform.parent = parent.transform; go.layer = parent.layer; }
+        go.transform.localPosition = Vector3.zero; go.transform.localRotation = Quaternion.identity; go.transform.localScale = Vector3.one;
+        return go;
+    }
+    public static GameObject AddChild(GameObject parent, GameObject prefab)
+    {
+        var go = (GameObject)Object.Instantiate(prefab);
+        if (parent != null) { go.transform.parent = parent.transform; go.layer = parent.layer; }
+        go.transform.localPosition = Vector3.zero; go.transform.localRotation = Quaternion.identity; go.transform.localScale = Vector3.one;
+        return go;
+    }
+}
