@@ -536,7 +536,6 @@ namespace JGame.Comm
 			// tobeReConnect has set GameState = Disconnection.
 			posted_state = GameManage.GameStateType.Disconnection;
 			has_posted = true;
-			UIManage.ShowMsg_Type = 2;
 			if (resume)
 			{
 				resume_tries++;
@@ -730,6 +729,10 @@ namespace JGame.Comm
 			}
 			if (enter)
 			{
+				if (resume)
+				{
+					UIManage.ShowMsg_Type = 2;	// back in the hall: the notice that the game is being rejoined
+				}
 				Send(RoomLine());
 			}
 			else if (!resume)
