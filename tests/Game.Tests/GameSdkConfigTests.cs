@@ -22,3 +22,18 @@ public class GameSdkConfigTests
 		Assert.Equal("四人麻将-VIP", GameSdkConfig.GetCurRoomName(4));
 	}
 }
+
+public class ZXBaseTests
+{
+	[Fact]
+	public void CheckKeyWantsThePatternAndTheLength()
+	{
+		const string userName = "^[0-9a-zA-Z_Α-￥]+$";
+		Assert.True(ZXBase.CheckKey(userName, "张三_abc", 2, 16));
+		Assert.False(ZXBase.CheckKey(userName, "a", 2, 16));
+		Assert.False(ZXBase.CheckKey(userName, "abcdefghijklmnopq", 2, 16));
+		Assert.False(ZXBase.CheckKey(userName, "zhang san", 2, 16));
+		Assert.True(ZXBase.CheckKey("^[Α-￥]+$", "李四", 2, 15));
+		Assert.False(ZXBase.CheckKey("^[Α-￥]+$", "li4", 2, 15));
+	}
+}
