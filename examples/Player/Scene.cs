@@ -40,6 +40,9 @@ public static class Scene
 				foreach (Transform child in reg.transform)
 					if (child != reg.panelObj_Reg.transform && child != reg.panelObj_Head.transform)
 						child.parent = reg.panelObj_Reg.transform;
+			if (script is UIGameTools tools)   // the card inputs: typed into, read through their labels
+				foreach (string input in new[] { "dapai8/Input_CardNum", "dapai8/Input_CardPsw" })
+					tools.RechangePanel.Find(input).gameObject.AddComponent<UIInput>();
 		}
 	}
 
