@@ -244,11 +244,11 @@ public class Reg : MonoBehaviour {
             msg.Append(realname).Append('\x02').Append(passnum).Append('\x02').Append(GameSdkConfig.Phone_Info);
             //注册客户端要使用新的数据库服务器连接
             GameManage.InitHhmjGameClient(-1);
+	        GameManage.GameState = GameManage.GameStateType.Reg_ing;
             GameManage.m_GameClient.startUserReg(user_id, msg.ToString(), GameSdkConfig.LoginSvr_Ip, GameSdkConfig.LoginSvr_Port);
 			   pre_reg_info[0] = user_id;
 			   pre_reg_info[1] = psw;
             SetBtn_RegVisable(false, true, "正在提交注册信息，请稍等...");
-	        GameManage.GameState = GameManage.GameStateType.Reg_ing;
 
 		   }
         }

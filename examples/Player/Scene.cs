@@ -35,11 +35,23 @@ public static class Scene
 		{
 			Component script = new GameObject(t.Name).AddComponent(t);
 			if (script is UIManage ui)
+			{
 				LinkLogin(ui.LoginPan);
+				ui.GameStringTip[1] = "确定要退出游戏吗？";   // the scene's texts: only the ones the code reads
+			}
 			if (script is Reg reg)   // the form's widgets live in the form's panel, so they hide with it
+			{
 				foreach (Transform child in reg.transform)
 					if (child != reg.panelObj_Reg.transform && child != reg.panelObj_Head.transform)
 						child.parent = reg.panelObj_Reg.transform;
+				reg.Error_TipStr[1] = "用户名长度为2-16个字符";
+				reg.Error_TipStr[4] = "密码长度为7-16个字符";
+				reg.Error_TipStr[5] = "两次输入的密码不一致";
+				reg.Error_TipStr[6] = "身份证号码不正确";
+				reg.Error_TipStr[8] = "真实姓名须为2-15个汉字";
+				reg.Error_TipStr[10] = "该用户名已被注册";
+				reg.Error_TipStr[11] = "用户名只能含字母、数字、下划线和汉字";
+			}
 		}
 	}
 
