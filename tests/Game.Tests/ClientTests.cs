@@ -40,8 +40,9 @@ public class ClientTests
 		Game.Find("Reg/panelObj_Reg/input_userid").GetComponent<UIInput>().text = "lisi88";
 		Game.Find("Reg/panelObj_Reg/input_userid").SendMessage("OnSelect", false);
 		Assert.Equal("Nlisi88", server.Expect("N"));
-		server.Send("N1lisi88");
-		Game.Until(() => Reg.instance.sprite_tip[0].enabled);
+		server.Send("N0lisi88");
+		Game.Frames(0.5);
+		Assert.False(Reg.instance.sprite_tip[0].enabled);
 
 		Game.Find("Reg/panelObj_Reg/input_pwd").GetComponent<UIInput>().text = "secret77";
 		Game.Find("Reg/panelObj_Reg/input_pwd2").GetComponent<UIInput>().text = "secret77";
