@@ -41,8 +41,7 @@ public class ClientTests
 		Game.Find("Reg/panelObj_Reg/input_userid").SendMessage("OnSelect", false);
 		Assert.Equal("Nlisi88", server.Expect("N"));
 		server.Send("N0lisi88");
-		Game.Frames(0.5);
-		Assert.False(Reg.instance.sprite_tip[0].enabled);
+		Game.Until(() => Reg.instance.sprite_tip[0].spriteName == "right");
 
 		Game.Find("Reg/panelObj_Reg/input_pwd").GetComponent<UIInput>().text = "secret77";
 		Game.Find("Reg/panelObj_Reg/input_pwd2").GetComponent<UIInput>().text = "secret77";
