@@ -91,7 +91,7 @@ public class ClientTests
 		Assert.StartsWith("Lzhang3" + SEP, server.Expect("L"));
 		server.Send("L012,0,500,10001,0,3,8800,2,7,0" + SEP + Game.Rooms);
 		Assert.Equal("M1" + SEP + "1", server.Expect("M"));
-		Assert.Equal(UIManage.RECON_MSG_STR, Game.Label("UIManage/uiRoot/PanelFunction/SysTips/tips0"));
+		Game.Until(() => Game.Label("UIManage/uiRoot/PanelFunction/SysTips/tips0") == UIManage.RECON_MSG_STR);
 		Assert.Equal(2, server.Connections);
 	}
 }
