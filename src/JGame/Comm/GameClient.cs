@@ -593,6 +593,20 @@ namespace JGame.Comm
 			PostState(GameManage.GameStateType.ShowMessageBox);
 		}
 
+		/// <summary>A login refused with "1" and a text: a reconnect gives up, else the state with the text.</summary>
+		private void Refused(string data, bool resume, GameManage.GameStateType state)
+		{
+			string text = data.Length > 0 ? data.Substring(1) : string.Empty;
+			if (resume)
+			{
+				GiveUpResume(text.Length > 0 ? text : ERR_RESUME);
+			}
+			else
+			{
+				Fail(state, text);
+			}
+		}
+
 		private void Fail(GameManage.GameStateType state, string text)
 		{
 			GameManage.GameClientMsg = text;
@@ -688,19 +702,11 @@ namespace JGame.Comm
 			}
 			if (data.Length == 0 || data[0] != '0')
 			{
-				string text = data.Length > 0 ? data.Substring(1) : string.Empty;
-				if (resume)
+				if (room)
 				{
-					GiveUpResume(text.Length > 0 ? text : ERR_RESUME);
+					want_room = false;
 				}
-				else
-				{
-					if (room)
-					{
-						want_room = false;
-					}
-					Fail(room ? GameManage.GameStateType.LoginRoomFail : GameManage.GameStateType.LoginHallFail, text);
-				}
+				Refused(data, resume, room ? GameManage.GameStateType.LoginRoomFail : GameManage.GameStateType.LoginHallFail);
 				return;
 			}
 
@@ -769,19 +775,14 @@ namespace JGame.Comm
 			}
 			if (data.Length == 0 || data[0] != '0')
 			{
-				string text = data.Length > 0 ? data.Substring(1) : string.Empty;
-				if (resume)
-				{
-					GiveUpResume(text.Length > 0 ? text : ERR_RESUME);
-				}
-				else
+				if (!resume)
 				{
 					lock (sync)
 					{
 						LeaveRoom();
 					}
-					Fail(GameManage.GameStateType.LoginRoomFail, text);
 				}
+				Refused(data, resume, GameManage.GameStateType.LoginRoomFail);
 				return;
 			}
 
