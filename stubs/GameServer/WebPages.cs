@@ -100,51 +100,13 @@ namespace GameServer
 			case "/bank/index.asp":
 				return "1" + BankValues(a);
 			case "/bank/put_money.asp":
-				if (amount <= 0 || amount > a.beans)
-				{
-					return "0随身携带的快乐豆不足";
-				}
-				a.beans -= amount;
-				a.bankBeans += amount;
-				return "1" + BankValues(a);
+				return Move(a, ref a.beans, ref a.bankBeans, amount, "随身携带的快乐豆不足");
 			case "/bank/put_pxie.asp":
-				if (amount <= 0 || amount > a.crabs)
-				{
-					return "0随身携带的螃蟹不足";
-				}
-				a.crabs -= amount;
-				a.bankCrabs += amount;
-				return "1" + BankValues(a);
+				return Move(a, ref a.crabs, ref a.bankCrabs, amount, "随身携带的螃蟹不足");
 			case "/bank/get_money.asp":
-				{
-					string err = CheckBankPsw(a, form);
-					if (err != null)
-					{
-						return "0" + err;
-					}
-					if (amount <= 0 || amount > a.bankBeans)
-					{
-						return "0保险箱中的快乐豆不足";
-					}
-					a.bankBeans -= amount;
-					a.beans += amount;
-					return "1" + BankValues(a);
-				}
+				return CheckBankPsw(a, form) ?? Move(a, ref a.bankBeans, ref a.beans, amount, "保险箱中的快乐豆不足");
 			case "/bank/get_pxie.asp":
-				{
-					string err = CheckBankPsw(a, form);
-					if (err != null)
-					{
-						return "0" + err;
-					}
-					if (amount <= 0 || amount > a.bankCrabs)
-					{
-						return "0保险箱中的螃蟹不足";
-					}
-					a.bankCrabs -= amount;
-					a.crabs += amount;
-					return "1" + BankValues(a);
-				}
+				return CheckBankPsw(a, form) ?? Move(a, ref a.bankCrabs, ref a.crabs, amount, "保险箱中的螃蟹不足");
 			case "/bank/setpsw.asp":
 				{
 					string newpsw = Get(form, "bankpsw");
@@ -197,17 +159,30 @@ namespace GameServer
 			return a.beans + "," + a.crabs + "," + a.bankBeans + "," + a.bankCrabs + "," + (a.bankPsw != null ? 1 : 0) + ",0";
 		}
 
+		/// <summary>A withdrawal's bank password: null when right, else the refusal.</summary>
 		private static string CheckBankPsw(Account a, Dictionary<string, string> form)
 		{
 			if (a.bankPsw == null)
 			{
-				return "请先设置保险箱密码";
+				return "0请先设置保险箱密码";
 			}
 			if (a.bankPsw != Get(form, "bankpsw"))
 			{
-				return "保险箱密码不正确";
+				return "0保险箱密码不正确";
 			}
 			return null;
+		}
+
+		/// <summary>Moves amount from one balance to another: the new balances, or the shortfall text.</summary>
+		private static string Move(Account a, ref int from, ref int to, int amount, string shortText)
+		{
+			if (amount <= 0 || amount > from)
+			{
+				return "0" + shortText;
+			}
+			from -= amount;
+			to += amount;
+			return "1" + BankValues(a);
 		}
 
 		private Account GetAccount(Dictionary<string, string> form)
