@@ -1079,7 +1079,7 @@ public class GameManage : MonoBehaviour
 	/// <summary>
 	/// Payload separated by ';': the winner's server seat, then the discarder's seat, where -1 for
 	/// both is a drawn round. Per-seat scores come next, four of them or two for table type 1. Then
-	/// the bid bonus, skipped fields (3, or 5 for four seats), the winning sets joined by '_', the
+	/// the bid bonus, skipped fields (2, or 4 for four seats), the winning sets joined by '_', the
 	/// winning tile, the dealer streak and the hand types. For example, on a 4-seat table the bonus
 	/// is at index 6 and the sets at 11.
 	/// </summary>

@@ -1499,7 +1499,7 @@ public class MJGame : MonoBehaviour {
 		plt_val[0] = ZuoVals[upos];
 		plt_val[1] = PaoVals[upos];
 		plt_val[2] = TiVals[upos];
-		plt_val[3] = LaVals[upos];
+		LaVals[upos] = plt_val[3];
 	}
 
 	public void SetZuoPaoTiLa(string[] stk, int start_x) {
