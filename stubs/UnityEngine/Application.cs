@@ -62,8 +62,13 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> queuedKeys = new HashSet<KeyCode>(), keysThisFrame = new HashSet<KeyCode>();
         static readonly HashSet<int> queuedButtons = new HashSet<int>(), buttonsThisFrame = new HashSet<int>();
 
-        /// <summary>Host: the key counts as pressed (GetKeyDown/GetKey) during the next Tick only.</summary>
-        public static void QueueKey(KeyCode key) { lock (queuedKeys) queuedKeys.Add(key); }
+        /// <summary>Host: the key counts as pressed (GetKeyDown/GetKey) during the next Tick only; Mouse0..Mouse2
+        /// are the mouse buttons, as in Unity.</summary>
+        public static void QueueKey(KeyCode key)
+        {
+            if (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2) QueueMouseButton(key - KeyCode.Mouse0);
+            lock (queuedKeys) queuedKeys.Add(key);
+        }
         /// <summary>Host: the mouse button counts as pressed during the next Tick only.</summary>
         public static void QueueMouseButton(int button) { lock (queuedKeys) queuedButtons.Add(button); }
 
