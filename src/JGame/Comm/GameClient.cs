@@ -279,19 +279,17 @@ namespace JGame.Comm
 			lock (sync)
 			{
 				lk = cur_link;
-				if (lk == null)
+				if (lk != null && type != 0)
 				{
+					resuming = false;
+					CloseLink();
 					return;
 				}
-				if (type != 0)
-				{
-					cur_link = null;
-					hall_ok = false;
-					resuming = false;
-					lk.closed = true;
-				}
 			}
-			lk.Close();
+			if (lk != null)
+			{
+				lk.Close();
+			}
 		}
 
 		/// <summary>Seconds since the server last sent anything.</summary>
@@ -326,23 +324,15 @@ namespace JGame.Comm
 		/// <summary>Closes the connection for good and forgets the login.</summary>
 		public void LogoutHall()
 		{
-			Link lk;
 			lock (sync)
 			{
-				lk = cur_link;
-				cur_link = null;
-				hall_ok = false;
+				CloseLink();
 				want_room = false;
 				resuming = false;
 				wait_reply = '\0';
 				login_uname = null;
 				login_md5psw = null;
 				LeaveRoom();
-			}
-			if (lk != null)
-			{
-				lk.closed = true;
-				lk.Close();
 			}
 		}
 
@@ -369,15 +359,22 @@ namespace JGame.Comm
 
 		/*---------------------------- connection ----------------------------*/
 
-		// Call with sync held. The old connection, if any, is closed on purpose.
-		private void OpenLink(string ip, int port)
+		// Call with sync held: the connection, if any, is closed on purpose (its end is no loss).
+		private void CloseLink()
 		{
 			if (cur_link != null)
 			{
 				cur_link.closed = true;
 				cur_link.Close();
 			}
+			cur_link = null;
 			hall_ok = false;
+		}
+
+		// Call with sync held. The old connection, if any, is closed on purpose.
+		private void OpenLink(string ip, int port)
+		{
+			CloseLink();
 			Link lk = new Link();
 			lk.ip = ip;
 			lk.port = port;
