@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// All game sounds. One AudioSource a SoundType, on objects under a "SoundHelper" object made on
 /// first use. Clips are found by name in the AudioClipArr table, else loaded from Resources.
-/// Music and other sounds each have an on/off switch and a volume, kept in PlayerPrefs.
+/// Music and other sounds each have an on/off switch and a volume.
 /// </summary>
 public class SoundHelper : MonoBehaviour
 {
@@ -41,13 +41,6 @@ public class SoundHelper : MonoBehaviour
 			"28=这张牌你也敢打？", "", "" }
 	};
 
-	private static string[] PrefsSnd_Key = new string[] {
-		"MELVOVEX_MJ_BKSND",	//背景音乐开关
-		"MELVOVEX_MJ_OTSND",	//其他声音开关
-		"MELVOVEX_MJ_BKVOL",	//背景音乐音量(百分比)
-		"MELVOVEX_MJ_OTVOL"		//其他声音音量(百分比)
-	};
-
 	private static SoundHelper instance = null;
 	private static AudioClipArr clipArr = null;
 	private static bool backEnable = true;
@@ -72,7 +65,7 @@ public class SoundHelper : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Makes the sources and restores the settings.
+	/// Makes the sources.
 	/// </summary>
 	void Awake()
 	{
@@ -90,22 +83,6 @@ public class SoundHelper : MonoBehaviour
 			sources[i].playOnAwake = false;
 			smoothVal[i] = 1f;
 			smoothTo[i] = 1f;
-		}
-		if (PlayerPrefs.HasKey(PrefsSnd_Key[0]))
-		{
-			backEnable = PlayerPrefs.GetInt(PrefsSnd_Key[0]) == 1;
-		}
-		if (PlayerPrefs.HasKey(PrefsSnd_Key[1]))
-		{
-			otherEnable = PlayerPrefs.GetInt(PrefsSnd_Key[1]) == 1;
-		}
-		if (PlayerPrefs.HasKey(PrefsSnd_Key[2]))
-		{
-			backVal = PlayerPrefs.GetInt(PrefsSnd_Key[2]) / 100f;
-		}
-		if (PlayerPrefs.HasKey(PrefsSnd_Key[3]))
-		{
-			otherVal = PlayerPrefs.GetInt(PrefsSnd_Key[3]) / 100f;
 		}
 		UpdateVolume();
 	}
@@ -291,14 +268,11 @@ public class SoundHelper : MonoBehaviour
 		if (isBackSound)
 		{
 			backVal = value;
-			PlayerPrefs.SetInt(PrefsSnd_Key[2], (int)(value * 100 + 0.5f));
 		}
 		else
 		{
 			otherVal = value;
-			PlayerPrefs.SetInt(PrefsSnd_Key[3], (int)(value * 100 + 0.5f));
 		}
-		PlayerPrefs.Save();
 		UpdateVolume();
 	}
 
@@ -309,8 +283,6 @@ public class SoundHelper : MonoBehaviour
 	{
 		SoundHelper sh = getInstance();
 		backEnable = enable;
-		PlayerPrefs.SetInt(PrefsSnd_Key[0], enable ? 1 : 0);
-		PlayerPrefs.Save();
 		if (!enable)
 		{
 			sh.sources[(int)SoundType.backSound].Stop();
@@ -325,8 +297,6 @@ public class SoundHelper : MonoBehaviour
 	{
 		SoundHelper sh = getInstance();
 		otherEnable = enable;
-		PlayerPrefs.SetInt(PrefsSnd_Key[1], enable ? 1 : 0);
-		PlayerPrefs.Save();
 		if (!enable)
 		{
 			for (int i = 0; i < sh.sources.Length; i++)

@@ -1171,6 +1171,7 @@ public class UIManage : uiControl {
 	/// added, with 50 units between buttons. The first button added (hu if present) sits rightmost.
 	/// </summary>
 	public void ShowOperBtns(){
+		OperMaJiangSelectBtns.active = true;
 		Vector3 offsetPos = Vector3.zero;
 		for(int i=0;i<HhmjBtnOperClick.showBtns.Count;i++){
 			Transform temp = HhmjBtnOperClick.showBtns[i];

@@ -26,7 +26,7 @@ public static class ZXBase
 		{
 			input = string.Empty;
 		}
-		byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(input));
+		byte[] hash = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(input));
 		StringBuilder sb = new StringBuilder(32);
 		for (int i = 0; i < hash.Length; i++)
 		{

@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Usage = "usage: Player --server HOST:PORT --web URL [--platform NAME] [--prefs FILE]";
+	const string Usage = "usage: Player --server HOST:PORT --web BASE_URL/ [--platform NAME] [--prefs FILE]";
 	static readonly Queue<string> pending = new Queue<string>();   // touched on the loop thread only
 	static bool inputEnded;
 	static double now, waitUntil;
@@ -28,7 +28,7 @@ public static class Program
 					case "--prefs": prefs = args[++i]; break;
 					default: throw new ArgumentException(args[i]);
 				}
-			if (server == null || web == null || !server.Contains(':'))
+			if (server == null || web == null || !server.Contains(':') || !web.EndsWith("/") || web.IndexOfAny(new[] { '?', '#' }) >= 0)
 				throw new ArgumentException();
 		}
 		catch (Exception)

@@ -38,6 +38,8 @@ public static class Scene
 			{
 				LinkLogin(ui.LoginPan);
 				ui.GameStringTip[1] = "确定要退出游戏吗？";   // the scene's texts: only the ones the code reads
+				foreach (string box in new[] { "sound1", "sound2" })   // the sound boxes start ticked: the sound starts on
+					ui.uiRoot.Find("PanelFunction/mainbtn/soundFrm/" + box).GetComponent<UICheckbox>().isChecked = true;
 			}
 			if (script is Reg reg)   // the form's widgets live in the form's panel, so they hide with it
 			{

@@ -8,7 +8,7 @@ using System.Threading;
 
 /// <summary>
 /// Plays the game server's part in a test: a listener on 127.0.0.1 that takes one client at a
-/// time, queues the lines it sends and writes lines back (wire format of shared/design.md).
+/// time, queues the lines it sends and writes lines back.
 /// </summary>
 public sealed class FakeServer : IDisposable
 {

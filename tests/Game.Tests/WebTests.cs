@@ -197,6 +197,8 @@ public class WebTests
 			Console.SetOut(console);
 		}
 		Assert.Equal("OpenURL: " + Game.Web + "cz/pay_other.asp?payway=0\nOpenURL: " + Game.Web + "cz/pay_other.asp?payway=5\n", printed.ToString().Replace("\r", ""));
+		// the Player takes no --web that the pages' paths can't be appended to (here they would land on the bank page)
+		Assert.Equal(2, Program.Main(new[] { "--server", "127.0.0.1:1", "--web", Game.Web + "bank/index.asp?" }));
 	}
 
 	/// <summary>Logs in with "save password" ticked: the pages get the md5 of the saved password.</summary>

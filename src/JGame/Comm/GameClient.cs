@@ -300,7 +300,7 @@ namespace JGame.Comm
 			{
 				return 0;
 			}
-			return (int)((Environment.TickCount64 - t) / 1000);
+			return (int)((DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond - t) / 1000);
 		}
 
 		/// <summary>The room type of the last room login (0..5, 100 and up a match), -1 for none.</summary>
@@ -417,10 +417,12 @@ namespace JGame.Comm
 		{
 			try
 			{
-				if (!lk.tcp.ConnectAsync(lk.ip, lk.port).Wait(CONNECT_TIMEOUT_MS))
+				IAsyncResult ar = lk.tcp.BeginConnect(lk.ip, lk.port, null, null);
+				if (!ar.AsyncWaitHandle.WaitOne(CONNECT_TIMEOUT_MS))
 				{
 					throw new TimeoutException();
 				}
+				lk.tcp.EndConnect(ar);
 				lock (lk.wlock)
 				{
 					if (lk.closed)
@@ -448,14 +450,14 @@ namespace JGame.Comm
 				return;
 			}
 
-			Interlocked.Exchange(ref last_data_ms, Environment.TickCount64);
+			Interlocked.Exchange(ref last_data_ms, DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond);
 			try
 			{
 				StreamReader reader = new StreamReader(lk.stream, utf8, false);
 				string line;
 				while ((line = reader.ReadLine()) != null && !lk.closed)
 				{
-					Interlocked.Exchange(ref last_data_ms, Environment.TickCount64);
+					Interlocked.Exchange(ref last_data_ms, DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond);
 					if (line.Length == 0)
 					{
 						continue;
@@ -666,7 +668,7 @@ namespace JGame.Comm
 				break;
 			case 'B':
 				{
-					string[] ps = data.Split(SEP, 2);
+					string[] ps = data.Split(new char[] { SEP }, 2);
 					GameManage.MessageBoxText = ps.Length > 1 ? ps[1] : null;
 					GameManage.MssageBoxActType = ParseInt(ps[0]);
 					PostState(GameManage.GameStateType.ShowMessageBox);
@@ -707,7 +709,7 @@ namespace JGame.Comm
 				return;
 			}
 
-			string[] ps = data.Substring(1).Split(SEP, 2);
+			string[] ps = data.Substring(1).Split(new char[] { SEP }, 2);
 			string[] vals = ps[0].Split(',');
 			for (int i = 0; i < hall_userinfo.Length; i++)
 			{
@@ -807,7 +809,7 @@ namespace JGame.Comm
 		/// <summary>"U" url SEP text: this client is too old; the game offers the download and exits.</summary>
 		private void OnOldClient(string data)
 		{
-			string[] ps = data.Split(SEP, 2);
+			string[] ps = data.Split(new char[] { SEP }, 2);
 			lock (sync)
 			{
 				if (wait_reply == 'L')

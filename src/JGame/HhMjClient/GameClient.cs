@@ -13,10 +13,6 @@ namespace JGame.HhMjClient
 		/// </summary>
 		public GameClient(string keys) : base(keys)
 		{
-			if (JGame.Comm.GlobalVar.GAME_ID == null)
-			{
-				GlobalVar.InitGameID(0);
-			}
 		}
 
 		internal override JGame.Comm.GameClient.ITable NewTable(int tablenum)

@@ -6,14 +6,10 @@ namespace JGame.HhMjClient
 	/// </summary>
 	public class TableWin : JGame.Comm.GameClient.ITable
 	{
-		private JGame.Comm.GameClient m_app;
-		private int m_tablenum;
 		private volatile bool m_closed = false;
 
 		public TableWin(JGame.Comm.GameClient app, int tablenum)
 		{
-			m_app = app;
-			m_tablenum = tablenum;
 		}
 
 		/// <summary>
