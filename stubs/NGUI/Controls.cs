@@ -76,31 +76,22 @@ public class UIButtonColor : MonoBehaviour
 {
     /// <summary>The object whose widget is tinted; defaults to this button's own object.</summary>
     public GameObject tweenTarget;
-    public Color hover = new Color(0.6f, 1f, 0.2f, 1f);
-    public Color pressed = Color.grey;
-    public float duration = 0.2f;
 
     void Awake() { if (tweenTarget == null) tweenTarget = gameObject; }
 }
 
-/// <summary>Runs its delegates when the object receives OnClick / OnSelect / OnPress / OnHover / OnSubmit.</summary>
+/// <summary>Runs its delegates when the object receives OnClick / OnSelect / OnPress.</summary>
 public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
     public delegate void BoolDelegate(GameObject go, bool state);
 
     public object parameter;
-    public VoidDelegate onSubmit;
     public VoidDelegate onClick;
-    public VoidDelegate onDoubleClick;
-    public BoolDelegate onHover;
     public BoolDelegate onPress;
     public BoolDelegate onSelect;
 
-    void OnSubmit() { if (onSubmit != null) onSubmit(gameObject); }
     void OnClick() { if (onClick != null) onClick(gameObject); }
-    void OnDoubleClick() { if (onDoubleClick != null) onDoubleClick(gameObject); }
-    void OnHover(bool isOver) { if (onHover != null) onHover(gameObject, isOver); }
     void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
     void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
 
@@ -129,29 +120,10 @@ public class UICamera : MonoBehaviour
             if (selected != null) selected.SendMessage("OnSelect", true);
         }
     }
-
-    public static GameObject hoveredObject;
-    public static Vector2 lastTouchPosition;
 }
 
 public static class NGUITools
 {
     /// <summary>Activates or deactivates the object and all its children.</summary>
     public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActiveRecursively(state); }
-    public static bool GetActive(GameObject go) => go != null && go.activeInHierarchy;
-
-    public static GameObject AddChild(GameObject parent)
-    {
-        var go = new GameObject("GameObject");
-        if (parent != null) { go.transform.parent = parent.transform; go.layer = parent.layer; }
-        go.transform.localPosition = Vector3.zero; go.transform.localRotation = Quaternion.identity; go.transform.localScale = Vector3.one;
-        return go;
-    }
-    public static GameObject AddChild(GameObject parent, GameObject prefab)
-    {
-        var go = (GameObject)Object.Instantiate(prefab);
-        if (parent != null) { go.transform.parent = parent.transform; go.layer = parent.layer; }
-        go.transform.localPosition = Vector3.zero; go.transform.localRotation = Quaternion.identity; go.transform.localScale = Vector3.one;
-        return go;
-    }
 }

@@ -5,9 +5,6 @@ using UnityEngine;
 public abstract class UIWidget : MonoBehaviour
 {
     public Color color { get; set; } = Color.white;
-    public float alpha { get => color.a; set { var c = color; c.a = value; color = c; } }
-    public int depth { get; set; }
-    public virtual void MarkAsChanged() { }
 }
 
 public class UISprite : UIWidget
@@ -16,10 +13,7 @@ public class UISprite : UIWidget
     public override string ToString() => "UISprite " + spriteName;
 }
 
-public class UIFilledSprite : UISprite
-{
-    public float fillAmount { get; set; } = 1f;
-}
+public class UIFilledSprite : UISprite { }
 
 public class UISlicedSprite : UISprite { }
 
@@ -30,9 +24,6 @@ public class UILabel : UIWidget
     public UIFont font { get; set; }
     /// <summary>Shown masked (as asterisks); text keeps the real value.</summary>
     public bool password { get; set; }
-    public bool supportEncoding { get; set; } = true;
-    public int lineWidth { get; set; }
-    public int maxLineCount { get; set; }
     /// <summary>This game's modified NGUI: top and bottom colour of a two-colour (gradient) text.</summary>
     public Color bColor { get; set; } = Color.white;
     public Color eColor { get; set; } = Color.white;
@@ -41,12 +32,6 @@ public class UILabel : UIWidget
     public override string ToString() => "UILabel " + shownText;
 }
 
-public class UIPanel : MonoBehaviour
-{
-    public float alpha { get; set; } = 1f;
-    public int depth { get; set; }
-}
+public class UIPanel : MonoBehaviour { }
 
 public class UIFont : MonoBehaviour { }
-
-public class UIAtlas : MonoBehaviour { }

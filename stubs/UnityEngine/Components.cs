@@ -15,29 +15,18 @@ namespace UnityEngine
         public Transform transform => owner?.transform;
         internal override string GetName() => owner?.name;
         internal override void SetName(string value) { if (owner != null) owner.name = value; }
-        public string tag { get => owner.tag; set => owner.tag = value; }
-        public bool CompareTag(string t) => owner.tag == t;
 
         // Unity 4 shortcuts (the stand-in adds a missing component, as GetComponent does)
         public Collider collider => owner.collider;
         public Animation animation => owner.animation;
-        public Renderer renderer => owner.renderer;
-        public Camera camera => owner.camera;
-        public AudioSource audio => owner.audio;
-        public ParticleSystem particleSystem => owner.particleSystem;
 
         public T GetComponent<T>() where T : Component => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
-        public Component GetComponent(string type) => owner.GetComponent(type);
         public T[] GetComponents<T>() where T : Component => owner.GetComponents<T>();
         public T GetComponentInChildren<T>() where T : Component => owner.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() where T : Component => owner.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component => owner.GetComponentsInChildren<T>(includeInactive);
 
         public void SendMessage(string methodName) => owner.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => owner.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object value = null) => owner.BroadcastMessage(methodName, value);
 
         /// <summary>Called on the copy after Instantiate copied the fields.</summary>
         internal virtual void OnCloned() { }
@@ -60,36 +49,15 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
-        public bool useGUILayout { get; set; } = true;
-        public static void print(object message) => Debug.Log(message);
-
         /// <summary>Runs the iterator on this behaviour: the first step now, the rest in PlayerLoop.Tick.</summary>
         public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = PlayerLoop.FindMethod(GetType(), methodName, value != null);
-            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            var it = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
-            return PlayerLoop.StartCoroutine(this, it, methodName);
-        }
-        public void StopCoroutine(string methodName) => PlayerLoop.StopCoroutines(this, c => c.methodName == methodName);
-        public void StopCoroutine(IEnumerator routine) => PlayerLoop.StopCoroutines(this, c => c.routine == routine);
-        public void StopCoroutine(Coroutine routine) => PlayerLoop.StopCoroutines(this, c => c == routine);
-        public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this, c => true);
 
-        public void Invoke(string methodName, float time) => PlayerLoop.AddInvoke(this, methodName, time, 0f);
         /// <summary>A repeat rate of 0 fires once.</summary>
         public void InvokeRepeating(string methodName, float time, float repeatRate) => PlayerLoop.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => PlayerLoop.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => PlayerLoop.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => PlayerLoop.IsInvoking(this, methodName);
-        public bool IsInvoking() => PlayerLoop.IsInvoking(this, null);
     }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -100,26 +68,17 @@ namespace UnityEngine
         internal int lastFrame;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     // ---------------- built-in components ----------------
 
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; }
-        public float fieldOfView { get; set; } = 60f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public Color backgroundColor { get; set; } = Color.black;
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera"; made ("Main Camera") on first use.</summary>
         public static Camera main
@@ -140,26 +99,15 @@ namespace UnityEngine
             var local = new Vector3((p.x / Math.Max(1, Screen.width) * 2 - 1) * w, (p.y / Math.Max(1, Screen.height) * 2 - 1) * h, p.z);
             return transform.TransformPoint(local);
         }
-        public Vector3 WorldToScreenPoint(Vector3 world)
-        {
-            Vector3 l = transform.InverseTransformPoint(world);
-            float h = orthographicSize, w = h * Screen.width / Math.Max(1, Screen.height);
-            return new Vector3((l.x / w + 1) / 2 * Screen.width, (l.y / h + 1) / 2 * Screen.height, l.z);
-        }
     }
 
     /// <summary>Abstract here so that a lookup of a missing Collider adds its plain kind, BoxCollider.</summary>
     public abstract class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
 
-    public class BoxCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-    }
+    public class BoxCollider : Collider { }
 
     public class Renderer : Component
     {
@@ -167,7 +115,6 @@ namespace UnityEngine
         bool instanced;
 
         public bool enabled { get; set; } = true;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
         /// <summary>This renderer's own material (copied from the shared one on first use).</summary>
         public Material material { get => materials[0]; set { mats = new[] { value }; instanced = true; } }
         public Material[] materials
@@ -184,36 +131,27 @@ namespace UnityEngine
             }
             set { mats = value; instanced = true; }
         }
-        public Material sharedMaterial { get => Shared()[0]; set { mats = new[] { value }; instanced = false; } }
-        public Material[] sharedMaterials { get => Shared(); set { mats = value; instanced = false; } }
         Material[] Shared() => mats ??= new[] { new Material { name = "Default-Material" } };
         internal override void OnCloned() { if (mats != null) mats = (Material[])mats.Clone(); instanced = false; }
     }
 
-    public class MeshRenderer : Renderer { }
-
     public sealed class MeshFilter : Component
     {
         public Mesh mesh { get; set; } = new Mesh();
-        public Mesh sharedMesh { get => mesh; set => mesh = value; }
     }
 
     public sealed class ParticleSystem : Component
     {
         public float emissionRate { get; set; } = 10f;
-        public bool loop { get; set; } = true;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Clear() { }
     }
 
     /// <summary>Animations finish at once: isPlaying/IsPlaying are false, so callers waiting on them do not hang.</summary>
-    public sealed class Animation : Behaviour, IEnumerable
+    public sealed class Animation : Behaviour
     {
         Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public WrapMode wrapMode { get; set; }
-        public bool playAutomatically { get; set; } = true;
         /// <summary>Name of the clip last played (the stand-in's record of what would be shown).</summary>
         public string lastPlayed { get; private set; }
 
@@ -230,14 +168,8 @@ namespace UnityEngine
         public bool IsPlaying(string name) => false;
         public bool Play() { lastPlayed = lastPlayed ?? FirstName(); return true; }
         public bool Play(string animation) { Finish(animation); return true; }
-        public bool Play(string animation, PlayMode mode) => Play(animation);
         public void CrossFade(string animation) => Finish(animation);
-        public void CrossFade(string animation, float fadeLength) => Finish(animation);
         public void Stop() { }
-        public void Stop(string name) { }
-        public void Sample() { }
-        public int GetClipCount() => states.Count;
-        public IEnumerator GetEnumerator() => new List<AnimationState>(states.Values).GetEnumerator();
         void Finish(string name) { lastPlayed = name; var s = this[name]; s.normalizedTime = s.speed < 0 ? 0f : 1f; }
         string FirstName() { foreach (var k in states.Keys) return k; return null; }
         internal override void OnCloned()
@@ -248,33 +180,24 @@ namespace UnityEngine
         }
     }
 
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-
     public sealed class AnimationState
     {
         public float speed { get; set; } = 1f;
         public string name { get; set; }
         public WrapMode wrapMode { get; set; }
         public float normalizedTime { get; set; }
-        public float time { get => normalizedTime * length; set => normalizedTime = length > 0 ? value / length : 0; }
-        public float length { get; set; } = 1f;
-        public bool enabled { get; set; }
-        public float weight { get; set; } = 1f;
         internal object MemberwiseCloneState() => MemberwiseClone();
     }
 
-    /// <summary>Plays nothing: Play/PlayOneShot print "play &lt;clip name&gt;" (stand-in for the sound device) unless muted.</summary>
+    /// <summary>Plays nothing: Play prints "play &lt;clip name&gt;" (stand-in for the sound device) unless muted.</summary>
     public sealed class AudioSource : Behaviour
     {
         bool playing; int playFrame;
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        /// <summary>A looping source plays until Stop; a one-shot clip counts as playing until the end of the frame.</summary>
-        public bool isPlaying => playing && (loop || Time.frameCount == playFrame);
         public void Play()
         {
             if (clip == null) return;
@@ -282,12 +205,6 @@ namespace UnityEngine
             if (!mute) Console.WriteLine("play " + clip.name);
         }
         public void Stop() => playing = false;
-        public void Pause() => playing = false;
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip != null && !mute) Console.WriteLine("play " + clip.name);
-        }
     }
 
     // ---------------- assets ----------------
@@ -306,19 +223,7 @@ namespace UnityEngine
         }
     }
 
-    public class Texture : Object
-    {
-        public int width { get; set; } = 1;
-        public int height { get; set; } = 1;
-    }
-    public class Texture2D : Texture
-    {
-        public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
+    public class Texture : Object { }
     public sealed class Mesh : Object { }
-    public sealed class AudioClip : Object
-    {
-        public float length { get; set; }
-    }
+    public sealed class AudioClip : Object { }
 }

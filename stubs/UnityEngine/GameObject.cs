@@ -12,7 +12,6 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         readonly Transform ownTransform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -20,23 +19,16 @@ namespace UnityEngine
             components.Add(ownTransform);
             PlayerLoop.RegisterObject(this);
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
 
         public Transform transform => ownTransform;
-        public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) => tag == t;
 
         // ---- activation (Unity 4) ----
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => activeSelfFlag && (ownTransform.parent == null || ownTransform.parent.gameObject.activeInHierarchy);
         /// <summary>Unity 4 (obsolete): get tells whether this object itself is active; set acts on this object only.</summary>
         public bool active { get => activeSelfFlag; set => activeSelfFlag = value; }
-        public void SetActive(bool value) => activeSelfFlag = value;
         public void SetActiveRecursively(bool state)
         {
             activeSelfFlag = state;
@@ -47,9 +39,6 @@ namespace UnityEngine
         public Renderer renderer => GetComponent<Renderer>();
         public Animation animation => GetComponent<Animation>();
         public Collider collider => GetComponent<Collider>();
-        public Camera camera => GetComponent<Camera>();
-        public AudioSource audio => GetComponent<AudioSource>();
-        public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 
         // ---- components ----
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -66,7 +55,6 @@ namespace UnityEngine
             if (mb != null) PlayerLoop.RunAwake(mb);
             return c;
         }
-        public Component AddComponent(string className) => AddComponent(TypeByName(className) ?? throw new ArgumentException("no component type " + className));
 
         /// <summary>Stand-in rule: no scene ships, so a missing component is added.</summary>
         public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
@@ -103,26 +91,6 @@ namespace UnityEngine
         // ---- messages ----
         public void SendMessage(string methodName) => PlayerLoop.Send(this, methodName, null, false);
         public void SendMessage(string methodName, object value) => PlayerLoop.Send(this, methodName, value, true);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => PlayerLoop.Send(this, methodName, value, true);
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            PlayerLoop.Send(this, methodName, value, value != null);
-            foreach (var child in ownTransform.children.ToArray()) child.gameObject.BroadcastMessage(methodName, value);
-        }
-
-        /// <summary>Finds an object by name, or a "a/b" path from a root object; null when absent.</summary>
-        public static GameObject Find(string name)
-        {
-            if (name == null) return null;
-            string[] parts = name.Trim('/').Split('/');
-            foreach (var go in PlayerLoop.AllObjects())
-            {
-                if (go.name != parts[0] || !go.activeInHierarchy) continue;
-                if (parts.Length == 1) return go;
-                if (go.transform.parent == null) { var t = go.transform.FindExisting(string.Join("/", parts, 1, parts.Length - 1)); if (t != null) return t.gameObject; }
-            }
-            return null;
-        }
 
         internal override void DestroyNow()
         {

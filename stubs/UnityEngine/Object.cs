@@ -17,8 +17,6 @@ namespace UnityEngine
         internal virtual string GetName() => objectName;
         internal virtual void SetName(string value) => objectName = value;
 
-        public int GetInstanceID() => RuntimeHelpers.GetHashCode(this);
-
         // A destroyed object compares equal to null and converts to false, as in Unity.
         static bool IsNull(Object o) => (object)o == null || o.isDestroyed;
         public static implicit operator bool(Object exists) => !IsNull(exists);
@@ -32,7 +30,6 @@ namespace UnityEngine
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
         public override string ToString() => (name ?? "") + " (" + GetType().FullName + ")";
 
-        public static Object Instantiate(Object original) => Clone(original, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
 
@@ -41,7 +38,6 @@ namespace UnityEngine
         /// <summary>Destroyed once Time.time has advanced t seconds, at the end of that frame.</summary>
         public static void Destroy(Object obj, float t) { if (obj != null) PlayerLoop.QueueDestroy(obj, Time.time + Math.Max(0f, t)); }
         public static void DestroyImmediate(Object obj) { if (obj != null) obj.DestroyNow(); }
-        public static void DontDestroyOnLoad(Object target) { }
 
         public static Object FindObjectOfType(Type type) { foreach (var o in FindObjectsOfType(type)) return o; return null; }
         public static Object[] FindObjectsOfType(Type type)

@@ -176,11 +176,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
-        {
-            foreach (var c in coroutines) if (c.owner == owner && which(c)) c.done = true;
-        }
-
         static bool Ready(Coroutine co)
         {
             if (co.owner.isDestroyed) { co.done = true; return false; }
@@ -218,23 +213,17 @@ namespace UnityEngine
             foreach (var t in timers) if (t.owner == owner && (name == null || t.name == name)) t.cancelled = true;
             timers.RemoveAll(t => t.cancelled);
         }
-        internal static bool IsInvoking(MonoBehaviour owner, string name) =>
-            timers.Any(t => !t.cancelled && t.owner == owner && (name == null || t.name == name));
     }
 
     public sealed class Time
     {
         static double now;
-        static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         public static float time => (float)now;
         public static float deltaTime { get; private set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
-        public static float timeSinceLevelLoad => (float)now;
         internal static void Advance(float dt) { deltaTime = dt * timeScale; now += deltaTime; frameCount++; }
-        internal static void ResetTime() { now = 0; deltaTime = 0; frameCount = 0; timeScale = 1f; clock.Restart(); }
+        internal static void ResetTime() { now = 0; deltaTime = 0; frameCount = 0; timeScale = 1f; }
     }
 
     /// <summary>Stand-in rule: no scene ships, so a game script's null public engine-object fields are filled

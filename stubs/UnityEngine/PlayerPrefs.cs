@@ -19,16 +19,11 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Get(key) is string s ? s : defaultValue;
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Get(key) is int i ? i : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Get(key) is float f ? f : defaultValue;
         public static bool HasKey(string key) { lock (sync) return Load().ContainsKey(key); }
-        public static void DeleteKey(string key) { lock (sync) { Load().Remove(key); Save(); } }
-        public static void DeleteAll() { lock (sync) { Load().Clear(); Save(); } }
 
         public static void Save()
         {

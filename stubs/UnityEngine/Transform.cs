@@ -23,8 +23,6 @@ namespace UnityEngine
             }
         }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -39,8 +37,6 @@ namespace UnityEngine
         public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -53,12 +49,7 @@ namespace UnityEngine
             return Divide(Quaternion.Inverse(localRotation) * (v - localPosition), localScale);
         }
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
         static Vector3 Divide(Vector3 a, Vector3 s) => new Vector3(s.x == 0 ? 0 : a.x / s.x, s.y == 0 ? 0 : a.y / s.y, s.z == 0 ? 0 : a.z / s.z);
-
-        public void Translate(Vector3 translation) => localPosition += translation;
-        public void Rotate(Vector3 eulerAngles) => localRotation = localRotation * Quaternion.Euler(eulerAngles);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
         /// <summary>Setting the parent keeps the world position, rotation and (approximately) scale.</summary>
         public Transform parent
@@ -83,12 +74,10 @@ namespace UnityEngine
         internal void Attach(Transform p) { parentTransform = p; p.children.Add(this); }
         internal void Detach() { parentTransform?.children.Remove(this); parentTransform = null; }
 
-        public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
 
         /// <summary>Slash path through direct children at each step (inactive ones too).
         /// Stand-in rule: no scene ships, so a missing child is made (a new active GameObject of that name).</summary>

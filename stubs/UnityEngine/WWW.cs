@@ -11,16 +11,11 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public byte[] data
-        {
-            get { using var c = new FormUrlEncodedContent(fields); return c.ReadAsByteArrayAsync().Result; }
-        }
     }
 
     /// <summary>Real HTTP on a background task: GET for WWW(url), form POST (UTF-8, url-encoded) for WWW(url, form).
     /// A coroutine that yields it resumes once isDone.</summary>
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         volatile bool done;
@@ -32,8 +27,6 @@ namespace UnityEngine
         /// <summary>Null on success; the message on failure or a non-2xx status.</summary>
         public string error { get { Wait(); return failure; } }
         public string text { get { Wait(); return body ?? ""; } }
-        public byte[] bytes { get { Wait(); return raw ?? new byte[0]; } }
-        public float progress => done ? 1f : 0f;
 
         public WWW(string url) : this(url, (WWWForm)null) { }
         public WWW(string url, WWWForm form)
@@ -57,9 +50,5 @@ namespace UnityEngine
 
         // Unity blocks on these when read before isDone; so does the stand-in.
         void Wait() { while (!done) System.Threading.Thread.Sleep(1); }
-
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "");
-        public static string UnEscapeURL(string s) => Uri.UnescapeDataString((s ?? "").Replace('+', ' '));
-        public void Dispose() { }
     }
 }
