@@ -7,13 +7,11 @@ public class UIInput : MonoBehaviour
 {
     /// <summary>Found on this object or a child (made as child "Label" when missing).</summary>
     public UILabel label;
-    public int maxChars;
-    public bool selected { get; private set; }
 
     public string text
     {
         get => Label().text;
-        set { string v = value ?? ""; if (maxChars > 0 && v.Length > maxChars) v = v.Substring(0, maxChars); Label().text = v; }
+        set => Label().text = value ?? "";
     }
 
     void Awake() => Label();
@@ -26,20 +24,12 @@ public class UIInput : MonoBehaviour
         foreach (var l in GetComponentsInChildren<UILabel>(true)) return label = l;
         return label = transform.Find("Label").GetComponent<UILabel>();
     }
-
-    void OnSelect(bool isSelected) => selected = isSelected;
 }
 
 public class UICheckbox : MonoBehaviour
 {
     /// <summary>When set, the checkboxes under it are one group: checking one unchecks the others.</summary>
     public Transform radioButtonRoot;
-    /// <summary>Shown when checked (optional).</summary>
-    public UISprite checkSprite;
-    /// <summary>Gets functionName(bool) when the state changes (optional, as NGUI's inspector wiring).</summary>
-    public GameObject eventReceiver;
-    public string functionName = "OnActivate";
-    public bool optionCanBeNone;
     bool isCheckedValue;
 
     public bool isChecked
@@ -52,15 +42,13 @@ public class UICheckbox : MonoBehaviour
                 foreach (var other in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
                     if (other != this && other.radioButtonRoot == radioButtonRoot && other.isChecked) other.isChecked = false;
             isCheckedValue = value;
-            if (checkSprite != null) checkSprite.enabled = value;
-            if (eventReceiver != null && !string.IsNullOrEmpty(functionName)) eventReceiver.SendMessage(functionName, value);
         }
     }
 
     void OnClick()
     {
         if (!enabled) return;
-        if (radioButtonRoot != null && isChecked && !optionCanBeNone) return;
+        if (radioButtonRoot != null && isChecked) return;
         isChecked = !isChecked;
     }
 }

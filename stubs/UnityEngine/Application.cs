@@ -19,15 +19,10 @@ namespace UnityEngine
         /// <summary>Sends OnApplicationQuit and OnDisable to the live scripts and sets PlayerLoop.Quitted.</summary>
         public static void Quit() => PlayerLoop.Quit();
 
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        static LogCallback logCallback;
-        internal static void Log(string text, string stack, LogType type) => logCallback?.Invoke(text, stack, type);
-
         internal static void ResetApplication()
         {
             platform = RuntimePlatform.WindowsPlayer;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            logCallback = null;
         }
     }
 
@@ -90,9 +85,8 @@ namespace UnityEngine
         static void Write(object message, LogType type)
         {
             string text = message == null ? "Null" : message.ToString();
-            string prefix = type == LogType.Log ? "" : type == LogType.Warning ? "Warning: " : type == LogType.Exception ? "Exception: " : "Error: ";
+            string prefix = type == LogType.Exception ? "Exception: " : "";
             lock (sync) Console.WriteLine(prefix + text);
-            Application.Log(text, (message as Exception)?.StackTrace ?? "", type);
         }
     }
 

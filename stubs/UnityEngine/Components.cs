@@ -50,7 +50,7 @@ namespace UnityEngine
         internal bool awoken, started;
 
         /// <summary>Runs the iterator on this behaviour: the first step now, the rest in PlayerLoop.Tick.</summary>
-        public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine);
 
         /// <summary>A repeat rate of 0 fires once.</summary>
         public void InvokeRepeating(string methodName, float time, float repeatRate) => PlayerLoop.AddInvoke(this, methodName, time, repeatRate);
@@ -61,7 +61,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName;
         internal bool done;
         internal object waitFor;      // WaitForSeconds, Coroutine, WWW, or null (next frame)
         internal float resumeAt;
@@ -189,22 +188,19 @@ namespace UnityEngine
         internal object MemberwiseCloneState() => MemberwiseClone();
     }
 
-    /// <summary>Plays nothing: Play prints "play &lt;clip name&gt;" (stand-in for the sound device) unless muted.</summary>
+    /// <summary>Plays nothing: Play prints "play &lt;clip name&gt;" (stand-in for the sound device).</summary>
     public sealed class AudioSource : Behaviour
     {
-        bool playing; int playFrame;
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public void Play()
         {
             if (clip == null) return;
-            playing = true; playFrame = Time.frameCount;
-            if (!mute) Console.WriteLine("play " + clip.name);
+            Console.WriteLine("play " + clip.name);
         }
-        public void Stop() => playing = false;
+        public void Stop() { }
     }
 
     // ---------------- assets ----------------
@@ -214,12 +210,11 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
         public Material() { }
         public Material(Material source)
         {
             name = source.name; color = source.color; mainTexture = source.mainTexture;
-            mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale;
+            mainTextureOffset = source.mainTextureOffset;
         }
     }
 

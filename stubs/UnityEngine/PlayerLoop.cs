@@ -35,7 +35,7 @@ namespace UnityEngine
                 if (Runs(mb) && !mb.started)
                 {
                     mb.started = true;
-                    if (Call(mb, "Start", null, false) is IEnumerator it) StartCoroutine(mb, it, "Start");
+                    if (Call(mb, "Start", null, false) is IEnumerator it) StartCoroutine(mb, it);
                 }
             foreach (var mb in snap) if (Runs(mb) && mb.started) Call(mb, "FixedUpdate", null, false);
             foreach (var mb in snap) if (Runs(mb) && mb.started) Call(mb, "Update", null, false);
@@ -167,9 +167,9 @@ namespace UnityEngine
         }
 
         // ---------------- coroutines ----------------
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            var co = new Coroutine { owner = owner, routine = routine };
             if (routine == null) { co.done = true; return co; }
             coroutines.Add(co);
             Step(co);
@@ -199,7 +199,7 @@ namespace UnityEngine
             switch (cur)
             {
                 case WaitForSeconds w: co.waitFor = w; co.resumeAt = Time.time + w.seconds; break;
-                case IEnumerator nested: co.waitFor = StartCoroutine(co.owner, nested, null); break;
+                case IEnumerator nested: co.waitFor = StartCoroutine(co.owner, nested); break;
                 case Coroutine _: case WWW _: co.waitFor = cur; break;
                 default: co.waitFor = null; break;
             }
@@ -220,10 +220,9 @@ namespace UnityEngine
         static double now;
         public static float time => (float)now;
         public static float deltaTime { get; private set; }
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        internal static void Advance(float dt) { deltaTime = dt * timeScale; now += deltaTime; frameCount++; }
-        internal static void ResetTime() { now = 0; deltaTime = 0; frameCount = 0; timeScale = 1f; }
+        internal static void Advance(float dt) { deltaTime = dt; now += deltaTime; frameCount++; }
+        internal static void ResetTime() { now = 0; deltaTime = 0; frameCount = 0; }
     }
 
     /// <summary>Stand-in rule: no scene ships, so a game script's null public engine-object fields are filled

@@ -168,7 +168,7 @@ namespace UnityEngine
     }
 
     public enum WrapMode { Loop = 2, ClampForever = 8 }
-    public enum LogType { Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Log = 3, Exception = 4 }
     public enum RuntimePlatform
     {
         WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5,
