@@ -91,12 +91,12 @@ namespace UnityEngine
             }
         }
 
-        public Ray ScreenPointToRay(Vector3 position) => new Ray(ScreenToWorldPoint(position), transform.forward);
-        public Vector3 ScreenToWorldPoint(Vector3 p)
+        /// <summary>From the screen point's place on the camera's view, straight ahead.</summary>
+        public Ray ScreenPointToRay(Vector3 p)
         {
             float h = orthographicSize, w = h * Screen.width / Math.Max(1, Screen.height);
             var local = new Vector3((p.x / Math.Max(1, Screen.width) * 2 - 1) * w, (p.y / Math.Max(1, Screen.height) * 2 - 1) * h, p.z);
-            return transform.TransformPoint(local);
+            return new Ray(transform.TransformPoint(local), transform.forward);
         }
     }
 
