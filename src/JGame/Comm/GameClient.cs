@@ -300,7 +300,12 @@ namespace JGame.Comm
 			{
 				return 0;
 			}
-			return (int)((DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond - t) / 1000);
+			return (int)((NowMs() - t) / 1000);
+		}
+
+		private static long NowMs()
+		{
+			return DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
 		}
 
 		/// <summary>The room type of the last room login (0..5, 100 and up a match), -1 for none.</summary>
@@ -450,14 +455,14 @@ namespace JGame.Comm
 				return;
 			}
 
-			Interlocked.Exchange(ref last_data_ms, DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond);
+			Interlocked.Exchange(ref last_data_ms, NowMs());
 			try
 			{
 				StreamReader reader = new StreamReader(lk.stream, utf8, false);
 				string line;
 				while ((line = reader.ReadLine()) != null && !lk.closed)
 				{
-					Interlocked.Exchange(ref last_data_ms, DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond);
+					Interlocked.Exchange(ref last_data_ms, NowMs());
 					if (line.Length == 0)
 					{
 						continue;
