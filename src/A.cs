@@ -230,7 +230,7 @@ public class Reg : MonoBehaviour {
 		  String psw = input_pwd.text.Trim();
 		  String psw2 = input_pwd2.text.Trim();
 		  String realname = input_name.text.Trim();
-		  String passnum = input_cardid.text;
+		  String passnum = input_cardid.text.Trim();
 		  int err_type = check_username_str(user_id);
 		  err_type += check_psw_str(psw);
 		  err_type += check_psw2_str(psw, psw2);
@@ -258,7 +258,7 @@ public class Reg : MonoBehaviour {
 		char c = msg[0];
 		switch(c) {
 		case '0':// 成功注册
-			Btn_Reg.enabled = true;
+			SetBtn_RegVisable(true, false, System.String.Empty);
 			back2Login();
 			UIManage.instance.LoginPan.afterRegisterOk(pre_reg_info[0],pre_reg_info[1] );
 			break;
@@ -398,7 +398,7 @@ public class Reg : MonoBehaviour {
 		if (Input.GetKeyDown(KeyCode.Tab)) {
 			Table_NextSelect();
 		}
-		if (Input.GetKeyDown(KeyCode.Return)) {
+		if (Input.GetKeyDown(KeyCode.Return) && panelObj_Reg.active && check_Read.isChecked) {
 			OnClick_Reg();
 		}
 	}

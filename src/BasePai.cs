@@ -312,7 +312,7 @@ public class BasePai : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Resets owner, colour and selection and stops both animations without firing pending events.
+    /// Resets owner, colour and selection and stops both animations, dropping their pending events unfired.
     /// </summary>
     public virtual void Init()
     {
@@ -323,5 +323,7 @@ public class BasePai : MonoBehaviour
         target.materials[0].color = currColor;
         flgColorAni = false;
         flgMoveAni = false;
+        moveAniName = string.Empty;
+        colAniName = string.Empty;
     }
 }

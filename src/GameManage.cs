@@ -810,14 +810,13 @@ public class GameManage : MonoBehaviour
 		majiangGame.SetZuoPaoTiLa(allGameUserInfo, 1);
 		
 		// The first record gives the dealer's server seat at [1], its streak at [2] and the four
-		// directions at [3]..[6]. The local direction is read at dealer display seat + 2, which
-		// stays within the direction fields only for display seats 1 to 4.
+		// directions at [3]..[6]. The local direction is the one of display seat 0, at [3].
 		string[] myDisplayInfo = allGameUserInfo[0].Split(',');		
 		int myDisplaySit = GameSdkConfig.GetDisplaySite(int.Parse(myDisplayInfo[1]));
 		
 		majiangGame.ZhuangIndex = myDisplaySit;
 		uimange.SetLianZhuang(myDisplaySit,myDisplayInfo[2]);
-		SetDSNB(myDisplayInfo[myDisplaySit+2]);
+		SetDSNB(myDisplayInfo[3]);
 		string[] fangXiangInfo= new string[4]{myDisplayInfo[3],
 											  myDisplayInfo[4],
 											  myDisplayInfo[5],

@@ -93,7 +93,7 @@ public class GameSdkConfig
 		my_username = username;
 
 		PlayerPrefs.SetString (PrefsCfg_Key [0], username);
-		PlayerPrefs.SetString (PrefsCfg_Key [1], pwd);
+		PlayerPrefs.SetString (PrefsCfg_Key [1], rm_pwd == 1 ? pwd : string.Empty);
 		PlayerPrefs.SetInt (PrefsCfg_Key [2], rm_pwd);
 		PlayerPrefs.SetString (PrefsCfg_Key [3], game_id);
 		PlayerPrefs.Save ();

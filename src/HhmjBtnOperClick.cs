@@ -43,8 +43,9 @@ public class HhmjBtnOperClick : uiControl
         if (isAction)
         {
             this.enabled = true;
+            float width = transform.localPosition.x;
             transform.localPosition = offset;
-            offset = new Vector3(offset.x - transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
+            offset = new Vector3(offset.x - width, transform.localPosition.y, transform.localPosition.z);
         }
     }
 

@@ -344,7 +344,7 @@ public class Login : MonoBehaviour
 		else
 		{
 			this.tabdic["InputPwd"].GetComponent<UIInput>().text = String.Empty;
-			GameSdkConfig.SavePlayerInfo(GlobalVar.GAME_ID, uName, myuserid, String.Empty, 0);
+			GameSdkConfig.SavePlayerInfo(GlobalVar.GAME_ID, uName, myuserid, PassWord, 0);
 		}
 	}
 

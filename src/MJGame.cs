@@ -161,6 +161,12 @@ public class MJGame : MonoBehaviour {
 		}
 	}
 
+	void OnDestroy() {
+		Majiang.MajiangClick -= new MajiangEvent(Majiang_MajiangClick);
+		Majiang.MajiangMouseIn -= new MajiangEvent(Majiang_MajiangMouseIn);
+		Majiang.MajiangMouseOut -= new MajiangEvent(Majiang_MajiangMouseOut);
+	}
+
 	void Update () {
 		// A right click presses the pass button, but only in game scenes above 2 once play has
 		// started.
@@ -704,9 +710,9 @@ public class MJGame : MonoBehaviour {
 			tmpidx = GetRandHandIndex(playerIndex);//随机
 			uhandsPai[tmpidx].SetLayer(0);//隐藏 0
 		} else {
-			// Prefers the clicked tile object; if that is unset or the value differs, it hides the
-			// first visible hand tile with that value.
-			if (cur_ClickPai != null && cur_ClickPai.MajangVal.MJPai == paiVal) {
+			// Prefers the clicked tile object while it is still in the hand; if that is unset, gone
+			// or the value differs, it hides the first visible hand tile with that value.
+			if (cur_ClickPai != null && cur_ClickPai.Visible && cur_ClickPai.MajangVal.MJPai == paiVal) {
 				cur_ClickPai.SetLayer(0);
 			} else {
 				//查询对应的index，然后删除
@@ -870,7 +876,7 @@ public class MJGame : MonoBehaviour {
 			}
 		}
 		//可以匹配的位置
-		int rndIndex = UnityEngine.Random.Range(0, canhideIndex.Count - 1);
+		int rndIndex = UnityEngine.Random.Range(0, canhideIndex.Count);
 		return canhideIndex[rndIndex];
 	}
 	/// <summary>
@@ -1079,11 +1085,11 @@ public class MJGame : MonoBehaviour {
 			case MajiangOper.MINGGANG: {
 					string[] vals = new string[4] { paiVal, paiVal, paiVal, paiVal };
 					bool hasPZ = false;
-					// A kong on a value already held in a recorded meld turns that meld into a
-					// kong record; setting i to Count ends the outer loop after the first match.
+					// A kong on a value already held in a recorded pung (type "0" or "1") turns that
+					// pung into a kong record; setting i to Count ends the outer loop after the first match.
 					for (int i = 0; i < OtherPZG[playerIndex].Count; i++) {
 						foreach (string s in OtherPZG[playerIndex][i]) {
-							if (s == paiVal) {
+							if (s == paiVal && (OtherPZG[playerIndex][i][0] == "0" || OtherPZG[playerIndex][i][0] == "1")) {
 								hasPZ = true;
 								OtherPZG[playerIndex][i] = new string[] { "2", paiVal, paiVal, paiVal, paiVal };
 								i = OtherPZG[playerIndex].Count;
@@ -1140,7 +1146,7 @@ public class MJGame : MonoBehaviour {
 					bool hasPZ = false;
 					for (int i = 0; i < OtherPZG[playerIndex].Count; i++) {
 						foreach (string s in OtherPZG[playerIndex][i]) {
-							if (s == paiVal) {
+							if (s == paiVal && (OtherPZG[playerIndex][i][0] == "0" || OtherPZG[playerIndex][i][0] == "1")) {
 								hasPZ = true;
 								OtherPZG[playerIndex][i] = new string[] { "4", paiVal, paiVal, paiVal, paiVal };
 								i = OtherPZG[playerIndex].Count;
@@ -1176,10 +1182,10 @@ public class MJGame : MonoBehaviour {
 							Majiang mjObj = udaopuPai[k_index];
 							mjObj.transform.position = offset + pDaopuPoint.TransformDirection(Vector3.right) * ((JianGe[playerIndex] + i) * MJ_Width);
 							if (i == 2) {
-								mjObj.MoveTo(CurrDeskDachu.transform.position, udaopuPai[index].transform.position + udaopuPai[i].transform.TransformDirection(Vector3.down) * MJ_Height, CurrDeskDachu.transform.rotation, udaopuPai[index].transform.rotation, MJ_Width);
+								mjObj.MoveTo(CurrDeskDachu.transform.position, udaopuPai[index].transform.position + udaopuPai[index].transform.TransformDirection(Vector3.down) * MJ_Height, CurrDeskDachu.transform.rotation, udaopuPai[index].transform.rotation, MJ_Width);
 							}
 							if (i == 3) {
-								mjObj.MoveTo(CurrDeskDachu.transform.position, udaopuPai[index + 1].transform.position + udaopuPai[i + 1].transform.TransformDirection(Vector3.down) * MJ_Height, CurrDeskDachu.transform.rotation, udaopuPai[index + 1].transform.rotation, MJ_Width);
+								mjObj.MoveTo(CurrDeskDachu.transform.position, udaopuPai[index + 1].transform.position + udaopuPai[index + 1].transform.TransformDirection(Vector3.down) * MJ_Height, CurrDeskDachu.transform.rotation, udaopuPai[index + 1].transform.rotation, MJ_Width);
 							}
 							mjObj.SetVal(playerIndex, k_index, vals[i]);
 							mjObj.SetLayer(3);
@@ -1228,7 +1234,7 @@ public class MJGame : MonoBehaviour {
 			case MajiangOper.ANGANGZA: {
 					agang_count[playerIndex]++;
 					string[] vals = new string[4] { paiVal, paiVal, paiVal, paiVal };
-					OtherPZG[playerIndex].Add(new string[] { "3", paiVal, paiVal, paiVal, paiVal });
+					OtherPZG[playerIndex].Add(new string[] { "5", paiVal, paiVal, paiVal, paiVal });
 					HideHandsPai(playerIndex, 4, vals);
 					for (int i = 0; i < 3; i++) {
 						int k_index = i + index;
@@ -1804,10 +1810,10 @@ public class MJGame : MonoBehaviour {
 					Majiang mjObj = pgCacheList[k_index];
 					mjObj.transform.position = offset + pDaopuPoint.TransformDirection(Vector3.right) * ((JianGe[playerIndex] + i) * MJ_Width);
 					if (i == 2) {
-						mjObj.MoveTo(pgCacheList[index].transform.position + pgCacheList[i].transform.TransformDirection(Vector3.down) * MJ_Height, pgCacheList[index].transform.rotation, 0);
+						mjObj.MoveTo(pgCacheList[index].transform.position + pgCacheList[index].transform.TransformDirection(Vector3.down) * MJ_Height, pgCacheList[index].transform.rotation, 0);
 					}
 					if (i == 3) {
-						mjObj.MoveTo(pgCacheList[index + 1].transform.position + pgCacheList[i + 1].transform.TransformDirection(Vector3.down) * MJ_Height, pgCacheList[index + 1].transform.rotation, 0);
+						mjObj.MoveTo(pgCacheList[index + 1].transform.position + pgCacheList[index + 1].transform.TransformDirection(Vector3.down) * MJ_Height, pgCacheList[index + 1].transform.rotation, 0);
 					}
 					mjObj.SetVal(playerIndex, k_index, vals[i]);
 					mjObj.SetLayer(3);

@@ -134,7 +134,7 @@ public class Majiang : BasePai {
     public void SmoothHide(float tm)
     {
         setColAniEvent("Hide");
-        setColor(new Color(0.5f, 0.5f, 0.5f, 0.0f), 0.5f);
+        setColor(new Color(0.5f, 0.5f, 0.5f, 0.0f), tm);
     }
 
     /// <summary>

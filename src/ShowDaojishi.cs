@@ -125,6 +125,7 @@ public class ShowDaojishi : uiControl {
       }
       if (isAutoControl == true) {
           // In auto-play every countdown, including an extension, is cut to 2 seconds.
+          passTime = 0;
           expTime = 2;
       }
       uiControl.setVisible(prograssbar, true);
@@ -154,7 +155,7 @@ public class ShowDaojishi : uiControl {
         {
             // Update checks for expiry before this runs again, so process stays between 0 and 1.
             float process =(float) (passTime / expTime);
-            float newX = Mathf.Lerp(0, tiaoScale.x, process);
+            float newX = Mathf.Lerp(tiaoScale.x, 0, process);
             tiao.localScale = new Vector3(newX,tiaoScale.y,tiaoScale.z);   
             // Shifting by half the lost width keeps the +X edge fixed while the bar shrinks, for a
             // centred pivot.

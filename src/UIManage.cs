@@ -346,6 +346,14 @@ public class UIManage : uiControl {
 		
 	}
 
+	void OnDestroy()
+	{
+		UIMaJiang.MajiangClick-=UIMaJiang_MajiangClick;
+		UIMaJiang.MajiangMouseIn-=UIMaJiang_MajiangMouseIn;
+		UIMaJiang.MajiangMouseOut-=UIMaJiang_MajiangMouseOut;
+		LableEvent.AniScoreShowOver-=LableEvent_AniScoreShowOver;
+	}
+
 	void dealShowMessage()
 	{
 		if(ShowMsg_Type>0)

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -47,6 +48,9 @@ public class ClientTests
 		Game.Find("Reg/panelObj_Reg/input_pwd2").GetComponent<UIInput>().text = "secret77";
 		Game.Find("Reg/panelObj_Reg/input_name").GetComponent<UIInput>().text = "李四";
 		Game.Find("Reg/panelObj_Reg/input_cardid").GetComponent<UIInput>().text = "11010519491231002X";
+		Input.QueueKey(KeyCode.Return);   // Return submits only with the agreement ticked
+		Assert.Throws<TimeoutException>(() => server.Expect("R", 0.5));
+		Reg.instance.check_Read.isChecked = true;
 		Game.Click("Reg", "OnClick_Reg");
 		Assert.StartsWith("Rlisi88" + SEP + ZXBase.getMD5String("secret77") + SEP + "李四" + SEP, server.Expect("R"));
 		server.Send("R1用户名已存在");
@@ -56,6 +60,8 @@ public class ClientTests
 		server.Expect("R");
 		server.Send("R0");
 		Assert.StartsWith("Llisi88" + SEP, server.Expect("L"));
+		Input.QueueKey(KeyCode.Return);   // nor while the form is hidden
+		Assert.Throws<TimeoutException>(() => server.Expect("R", 0.5));
 	}
 
 	[Fact]

@@ -11,6 +11,7 @@ public class WebTests
 {
 	private const string Item = "UIGameTools/SafePanel/itemPanel/";
 	private const string Card = "UIGameTools/RechangePanel/dapai8/";
+	// the pages get the md5 of the password typed at login, "save password" ticked or not
 	private static readonly string Login = "userid=10001&userpsw=" + ZXBase.getMD5String("secret77");
 
 	[Fact]
@@ -18,7 +19,7 @@ public class WebTests
 	{
 		using FakeServer server = Game.Start();
 		using Pages pages = new Pages();
-		LogIn(server);
+		Game.LogIn(server);
 		Assert.Equal("/bank/index.asp " + Login, pages.Post("bank/index.asp", "18800,12,500,0,0,0", "SafeBtnClick"));
 		Assert.Equal("您还没设置保险箱密码，请设置保险箱密码！", Game.Label(Item + "Error"));
 
@@ -62,7 +63,7 @@ public class WebTests
 	{
 		using FakeServer server = Game.Start();
 		using Pages pages = new Pages();
-		LogIn(server);
+		Game.LogIn(server);
 		pages.Post("bank/index.asp", "18800,12,500,0,1,0", "SafeBtnClick");
 		// page opened, amount, password, text shown
 		string[][] checks =
@@ -127,7 +128,7 @@ public class WebTests
 	{
 		using FakeServer server = Game.Start();
 		using Pages pages = new Pages();
-		LogIn(server);
+		Game.LogIn(server);
 		Assert.Equal("/pxtdou/index.asp " + Login, pages.Post("pxtdou/index.asp", "18800,500;200,600,40000,150000,12", "OnExchangeClick"));
 		Assert.Equal("8800", Game.Label("UIGameTools/ExchangePanel/offset/Dou"));
 		Assert.Equal("500", Game.Label("UIGameTools/ExchangePanel/offset/PangXie"));
@@ -154,7 +155,7 @@ public class WebTests
 	{
 		using FakeServer server = Game.Start();
 		using Pages pages = new Pages();
-		LogIn(server);
+		Game.LogIn(server);
 		Game.Click("UIGameTools", "OnRechangeClick");
 		Assert.Equal("zhang3", Game.Label(Card + "Label_name"));
 		Assert.Equal("dapai8_B", Game.Find(Card + "Btn_dapai8/Background").GetComponent<UISprite>().spriteName);
@@ -199,13 +200,6 @@ public class WebTests
 		Assert.Equal("OpenURL: " + Game.Web + "cz/pay_other.asp?payway=0\nOpenURL: " + Game.Web + "cz/pay_other.asp?payway=5\n", printed.ToString().Replace("\r", ""));
 		// the Player takes no --web that the pages' paths can't be appended to (here they would land on the bank page)
 		Assert.Equal(2, Program.Main(new[] { "--server", "127.0.0.1:1", "--web", Game.Web + "bank/index.asp?" }));
-	}
-
-	/// <summary>Logs in with "save password" ticked: the pages get the md5 of the saved password.</summary>
-	private static void LogIn(FakeServer server)
-	{
-		Game.Find("UIManage/LoginPan/SavePW").GetComponent<UICheckbox>().isChecked = true;
-		Game.LogIn(server);
 	}
 
 	private static void Type(int input, string text)
