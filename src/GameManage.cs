@@ -650,18 +650,18 @@ public class GameManage : MonoBehaviour
 		player.Level=int.Parse(ds[4]);
 		player.HailFrom = ds[14];
 		
-		int p_mingNum = int.Parse(ds[10]);
+		int p_pxie = int.Parse(ds[10]);
 		int p_ticket = int.Parse(ds[8]);
 		player.SetHeadImage(int.Parse(ds[2]));
-		int p_lian = int.Parse(ds[7]);
+		int p_money = int.Parse(ds[7]);
 		if(u_site == 0)
 		{
-			hall_userinfo[0] = p_mingNum;
-			hall_userinfo[6] = p_lian;
+			hall_userinfo[0] = p_pxie;
+			hall_userinfo[6] = p_money;
 			hall_userinfo[8] = p_ticket;
 			UIManage.getInstance().SetBeiBao(ds[10],ds[8]);
 		}
-		player.SetPlayerInfo(p_lian, p_mingNum, p_ticket);
+		player.SetPlayerInfo(p_money, p_pxie, p_ticket);
 		
 		player.LoginState = 2;
 		player.Enable=true;
@@ -697,8 +697,7 @@ public class GameManage : MonoBehaviour
 		gamestart_state=0;
 		FlushMyUInfo();
 		UIManage.SetUSiteVisable(0,true);
-		int upexie = hall_userinfo[3];
-		Login.getInstance().SavePassWord(upexie);
+		Login.getInstance().SavePassWord(hall_userinfo[3]);
 	}
 
 	
@@ -776,9 +775,9 @@ public class GameManage : MonoBehaviour
 			}
 			
 		}else{
-			string m_askZhuangs = myTurnZuoPa[0];
-			string m_numss = myTurnZuoPa[2];
-			if("-1" != m_askZhuangs  && "2" == m_numss){
+			string m_askZhuang = myTurnZuoPa[0];
+			string m_nums = myTurnZuoPa[2];
+			if("-1" != m_askZhuang  && "2" == m_nums){
 				uimange.ShowLaPanel(myTurnZuoPa);
 			}
 		}
@@ -1326,8 +1325,8 @@ public class GameManage : MonoBehaviour
 		
 		if (pos==0)
 		{
-			int rteyepe = m_GameClient.GetCurRoomType();
-			UIGameTools.getInstance().ShowRoomNamePanel(true, rteyepe);
+			int roomtype = m_GameClient.GetCurRoomType();
+			UIGameTools.getInstance().ShowRoomNamePanel(true, roomtype);
 			
 			UIManage.getInstance().CloseFunToolsBtn(true);
 			UIManage.getInstance().ResetGetTilePanel();//玩家准备之后进行初始化需要重置摸牌栏
@@ -1401,8 +1400,7 @@ public class GameManage : MonoBehaviour
 	{
 		UIManage umanage = UIManage.getInstance();
 		GameState = GameStateType.Wait;
-		int state = (int)type;
-		if(state > 0 && state < 11){
+		if(type >= GameStateType.LoginHallFail && type <= GameStateType.EnterGame){
 			SetLoginTimeOut(0); 
 		}
 		switch(type)
