@@ -151,13 +151,9 @@ public class MJGame : MonoBehaviour {
 		StartCoroutine(InitAllMJ());
 
 		for (int i = 0; i < playerNum; i++) {
-			List<Majiang> list1 = new List<Majiang>();
-			List<Majiang> list2 = new List<Majiang>();
-			List<Majiang> list3 = new List<Majiang>();
-
-			PlayerHandsPai.Add(list1);
-			PlayerDachuPai.Add(list2);
-			PlayerDaopuPai.Add(list3);
+			PlayerHandsPai.Add(new List<Majiang>());
+			PlayerDachuPai.Add(new List<Majiang>());
+			PlayerDaopuPai.Add(new List<Majiang>());
 		}
 	}
 
@@ -437,7 +433,7 @@ public class MJGame : MonoBehaviour {
 	}
 
 	public void G_OperCPG(int playerIndex, int operType, string paiVal) {
-		if (operType == 4 || operType == 1 || operType == 2) {
+		if (operType == (int)MajiangOper.ZUAN || operType == (int)MajiangOper.PENG || operType == (int)MajiangOper.MINGGANG) {
 			this.deskShowZhuang.ShowOper(playerIndex, 3);
 		}
 		StartCoroutine(ShowCipengPai(playerIndex, operType, paiVal));
@@ -644,8 +640,7 @@ public class MJGame : MonoBehaviour {
 	/// </summary>
 	public int MyHandsPaiCount {
 		get {
-			int cnt = getHandsPaiCount(0);
-			return cnt;
+			return getHandsPaiCount(0);
 		}
 	}
 	/// <summary>
@@ -921,7 +916,7 @@ public class MJGame : MonoBehaviour {
 		List<Majiang> udaopuPai = PlayerDaopuPai[playerIndex];
 		Transform pDaopuPoint = KeyPoint.PlayerDaopuPoint[playerIndex];
 		float dtime = 0.5f;
-		Quaternion rot2 = Quaternion.AngleAxis(180, Vector3.forward);
+		Quaternion flipRot = Quaternion.AngleAxis(180, Vector3.forward);
 		lastZuanBianCard = null;
 
 		#region 旧代码
@@ -988,7 +983,7 @@ public class MJGame : MonoBehaviour {
 						Majiang mjObj = udaopuPai[k_index];
 						mjObj.transform.position = offset + pDaopuPoint.TransformDirection(Vector3.right) * ((JianGe[playerIndex] + i) * MJ_Width);
 						if (playerIndex != 0) {
-							mjObj.transform.rotation = mjObj.transform.rotation * rot2;
+							mjObj.transform.rotation = mjObj.transform.rotation * flipRot;
 						}
 						if (i == 1) {
 							GameObject go = Instantiate(OperType, mjObj.transform.position + pDaopuPoint.TransformDirection(Vector3.down) * MJ_Height * 0.6f, new Quaternion(0, 180, 0, 0)) as GameObject;
@@ -1210,7 +1205,7 @@ public class MJGame : MonoBehaviour {
 					for (int i = 0; i < 3; i++) {
 						int k_index = i + index;
 						Majiang mjObj = udaopuPai[k_index];
-						mjObj.MoveTo(mjObj.transform.position, mjObj.transform.rotation * rot2);
+						mjObj.MoveTo(mjObj.transform.position, mjObj.transform.rotation * flipRot);
 						mjObj.isBack = true;
 						mjObj.angang_index = agang_count[playerIndex];
 					}
@@ -1239,7 +1234,7 @@ public class MJGame : MonoBehaviour {
 					for (int i = 0; i < 3; i++) {
 						int k_index = i + index;
 						Majiang mjObj = udaopuPai[k_index];
-						mjObj.MoveTo(mjObj.transform.position, mjObj.transform.rotation * rot2);
+						mjObj.MoveTo(mjObj.transform.position, mjObj.transform.rotation * flipRot);
 						mjObj.isBack = true;
 						mjObj.angang_index = agang_count[playerIndex];
 					}
@@ -1289,9 +1284,9 @@ public class MJGame : MonoBehaviour {
 		} else {
 			for (int i = 0; i < num; i++) {
 				for (int j = 0; j < playerMajiangNum; j++) {
-					Majiang obj = list[j];
-					if (obj.MajangVal.MJPai == paiVal[i] && obj.Visible) {
-						obj.SetLayer(0);
+					Majiang mj = list[j];
+					if (mj.MajangVal.MJPai == paiVal[i] && mj.Visible) {
+						mj.SetLayer(0);
 						break;
 					}
 				}
@@ -1335,17 +1330,17 @@ public class MJGame : MonoBehaviour {
 			// Starts at 1 because seat 0's own hand already holds values; ds[i+3] is the hand for
 			// server seat i.
 			for (byte i = 1; i < player_count; i++) {
-				int count = 0, flag = 0;
+				int count = 0, startSlot = 0;
 				string[] paiVals = ds[i + 3].Split(',');
 				int usite = GameSdkConfig.GetDisplaySite(i);
 				List<Majiang> uhandsPai = PlayerHandsPai[usite];
 				//hudeval specific Majiang
 				if (winPos == usite && uhandsPai[0].Visible&&dianPaoPos==-1) {
 					uhandsPai[0].SetVal(usite, 0, paiVals[paiVals.Length - 1]);
-					flag = 1;
+					startSlot = 1;
 				}
-				for (int j = flag; j < playerMajiangNum; j++) {
-					if (uhandsPai[j].Visible &&count < paiVals.Length - flag) {
+				for (int j = startSlot; j < playerMajiangNum; j++) {
+					if (uhandsPai[j].Visible &&count < paiVals.Length - startSlot) {
 						uhandsPai[j].SetVal(usite, j, paiVals[count]);
 						count++;
 					} else {
@@ -1509,17 +1504,16 @@ public class MJGame : MonoBehaviour {
 	}
 
 	public void SetZuoPaoTiLa(string[] stk, int start_x) {
-		int assert_len = 4;
+		int seatCount = 4;
 		if (GameSdkConfig.mj_table_type == 1) {
-			assert_len = 2;
+			seatCount = 2;
 		}
 		UIManage manage = UIManage.getInstance();
 		int j = 0;
-		for (int i = 0; i < assert_len; i++) {
+		for (int i = 0; i < seatCount; i++) {
 			// Each entry is a comma string of four ints in the order sit, run, lift, pull; on the
 			// two-seat table only two entries are read and they go to seats 0 and 2.
-			string p = stk[(start_x + i)];
-			string[] ds = p.Split(',');
+			string[] ds = stk[start_x + i].Split(',');
 			int[] tmpvs = new int[4];
 			for (int x = 0; x < 4; x++) {
 				tmpvs[x] = int.Parse(ds[x]);
@@ -1529,7 +1523,7 @@ public class MJGame : MonoBehaviour {
 			j++;
 			// On the two-seat table seats step by 2 so they line up with CheckCanSite, which seats
 			// only 0 and 2.
-			if (assert_len == 2) j++;
+			if (seatCount == 2) j++;
 		}
 	}
 
@@ -1622,25 +1616,25 @@ public class MJGame : MonoBehaviour {
 		// Fills slots from the highest index downward with values taken from the end of stk; k
 		// starts at -1 so slot 0 is reached unless the drawn-tile branch below already used it.
 		for (int i = playerMajiangNum - 1, k = -1; i > k; i--) {
-			Majiang obj = null;
+			Majiang mj = null;
 			int rawIndex = i;
 			//到了最后一个3倍数索引，重置拿牌的索引，把牌下标往后挪1
 			if (uvCount == sCount && not3bu) {
-				obj = PlayerHandsPai[playerIndex][0];
+				mj = PlayerHandsPai[playerIndex][0];
 				rawIndex = 0;
 				i++;
 				k = 0;
-			} else obj = PlayerHandsPai[playerIndex][i];
+			} else mj = PlayerHandsPai[playerIndex][i];
 			//剩余0张牌则不摸，因为默认div3
-			if (uvCount < 0) obj.SetLayer(0);
+			if (uvCount < 0) mj.SetLayer(0);
 			if (uvCount > -1 && playerIndex == 0) {
-				obj.SetVal(playerIndex, rawIndex, stk[uvCount]);
-				obj.ShowIdle();
-				obj.SetLayer(2);
+				mj.SetVal(playerIndex, rawIndex, stk[uvCount]);
+				mj.ShowIdle();
+				mj.SetLayer(2);
 			}
 			if (uvCount > -1 && playerIndex != 0) {
-				obj.ShowIdle();
-				obj.SetLayer(3);
+				mj.ShowIdle();
+				mj.SetLayer(3);
 			}
 			uvCount--;
 		}
@@ -1654,24 +1648,23 @@ public class MJGame : MonoBehaviour {
 		List<Majiang> pgCacheList = PlayerDaopuPai[playerIndex];
 		for (int i = 0; i < 4; i++) {
 			for (int j = 0; j < 4; j++) {
-				Majiang obj = pgCacheList[i * 4 + j];
-				obj.SetLayer(0);
+				pgCacheList[i * 4 + j].SetLayer(0);
 			}
 		}
 	}
 
 	//**更新dao牌，重置座位倒牌位置和手牌数据
 	public void UpdatePGZ(int playerIndex, string[] ds) {
-		string datastr = ds[0];
+		string meldType = ds[0];
 		// ds[0] is the meld type code ("0" pung, "1" pung-za, "2" kong, "3"/"5" concealed kong,
 		// "4" kong-za, "6" middle run, "7" edge run) and the rest are the tile values.
 		string[] stk = ZXBase.SplitArray(ds, 1, ds.Length - 1);
 		int index = DaopuIndex[playerIndex];
 		List<Majiang> pgCacheList = PlayerDaopuPai[playerIndex];
 		Transform pDaopuPoint = KeyPoint.PlayerDaopuPoint[playerIndex];
-		Quaternion rot2 = Quaternion.AngleAxis(180, Vector3.forward);
+		Quaternion flipRot = Quaternion.AngleAxis(180, Vector3.forward);
 		lastZuanBianCard = null;
-		switch (datastr) {
+		switch (meldType) {
 			case "0":
 				string[] vals = stk;
 				// Rebuilds use sOffset (0.3) per meld as the gap while the live handlers use
@@ -1732,12 +1725,12 @@ public class MJGame : MonoBehaviour {
 			case "7": {	//边
 					vals = stk;
 					if (playerIndex == 0 && vals.Length == 3) {
-						string s0 = vals[0];
+						string firstVal = vals[0];
 						// On reconnect the blocked tile is rebuilt from the meld: if the first
 						// tile's digit is '6' it is the 6-7-8 edge and the first tile is blocked,
 						// otherwise the last tile is.
-						if (s0 != null && s0.Length == 2 && s0[1] == '6') {
-							lastZuanBianCard = s0;
+						if (firstVal != null && firstVal.Length == 2 && firstVal[1] == '6') {
+							lastZuanBianCard = firstVal;
 						} else {
 							lastZuanBianCard = vals[2];
 						}
@@ -1748,7 +1741,7 @@ public class MJGame : MonoBehaviour {
 						Majiang mjObj = pgCacheList[k_index];
 						mjObj.transform.position = offset + pDaopuPoint.TransformDirection(Vector3.right) * ((JianGe[playerIndex] + i) * MJ_Width);
 						if (playerIndex != 0) {
-							mjObj.transform.rotation = mjObj.transform.rotation * rot2;
+							mjObj.transform.rotation = mjObj.transform.rotation * flipRot;
 						}
 						if (i == 1) {
 							GameObject go = Instantiate(OperType, mjObj.transform.position + pDaopuPoint.TransformDirection(Vector3.down) * MJ_Height * 0.6f, new Quaternion(0, 180, 0, 0)) as GameObject;
@@ -1785,7 +1778,7 @@ public class MJGame : MonoBehaviour {
 				vals = stk;
 				for (int i = 0; i < 3; i++) {
 					Majiang mjObj = pgCacheList[i + index];
-					mjObj.MoveTo(mjObj.transform.position, pDaopuPoint.rotation * rot2);
+					mjObj.MoveTo(mjObj.transform.position, pDaopuPoint.rotation * flipRot);
 					mjObj.isBack = true;
 					mjObj.angang_index = agang_count[playerIndex];
 				}
@@ -1826,7 +1819,7 @@ public class MJGame : MonoBehaviour {
 				vals = stk;
 				for (int i = 0; i < 3; i++) {
 					Majiang mjObj = pgCacheList[i + index];
-					mjObj.MoveTo(mjObj.transform.position, pDaopuPoint.rotation * rot2);
+					mjObj.MoveTo(mjObj.transform.position, pDaopuPoint.rotation * flipRot);
 					mjObj.isBack = true;
 					mjObj.angang_index = agang_count[playerIndex];
 				}
@@ -1875,12 +1868,12 @@ public class MJGame : MonoBehaviour {
 					string[] pzg = ds[1].Split(PG_SPLIT_CHAR);
 					foreach (string item in pzg) {
 						string[] tmpstk = item.Split(',');
-						int cb = int.Parse(tmpstk[0]);
+						int meldType = int.Parse(tmpstk[0]);
 						// Kong counters are rebuilt from the type codes so later concealed-kong
 						// tags in UpdatePGZ get the right numbers.
-						if (cb == 2 || cb == 4) {
+						if (meldType == 2 || meldType == 4) {
 							mgang_count[i]++;
-						} else if (cb == 3 || cb==5) {
+						} else if (meldType == 3 || meldType==5) {
 							agang_count[i]++;
 						}
 						UpdatePGZ(i, tmpstk);
