@@ -386,10 +386,10 @@ public class UIManage : uiControl {
 		}
 	}
 	
-	internal static void SetNotifyMessage(string msg, bool flag) 
+	internal static void SetNotifyMessage(string msg, bool visible) 
 	{
 		SystemTips[0].text = msg;
-		SystemTips[0].enabled = flag;
+		SystemTips[0].enabled = visible;
 	}
 	
 
@@ -431,9 +431,9 @@ public class UIManage : uiControl {
 		BoxCollider bc = obj.GetComponent<BoxCollider>();
 
 		if(bc.enabled!=boo){
-			UIWidget[] UIspColls = obj.GetComponentsInChildren<UIWidget>();
-			for (int ii=0;ii<UIspColls.Length;ii++) {
-				UIspColls[ii].enabled=boo;
+			UIWidget[] widgets = obj.GetComponentsInChildren<UIWidget>();
+			for (int ii=0;ii<widgets.Length;ii++) {
+				widgets[ii].enabled=boo;
 			}
 			bc.enabled=boo;
 		}
@@ -667,8 +667,7 @@ public class UIManage : uiControl {
 	{
 		//找到剩余牌
 		List<Majiang> haiDiDaoPu=GameManage.getInstance().majiangGame.PlayerDaopuPai[index];
-		List<string>  shouPai_temp=shouPai;
-		ShowHuPaiMaJiang(haiDiDaoPu,shouPai_temp,null);
+		ShowHuPaiMaJiang(haiDiDaoPu,shouPai,null);
 	}
 	
 	public void ShowHuPaiMaJiang(List<Majiang> PlayerDaopuPai,List<string> PlayerHandsPai,List<Majiang> PlayerGangPai)
@@ -678,7 +677,7 @@ public class UIManage : uiControl {
 		int index = HandsMaJiang.Length-1;
 		for (int j=PlayerHandsPai.Count-1;j>-1;j--) {//手中剩的麻将
 			if (PlayerHandsPai[j]!="-1" ) {
-				HandsMaJiang[index].SetVal ((ushort)100,PlayerHandsPai[j]);
+				HandsMaJiang[index].SetVal (100,PlayerHandsPai[j]);
 				HandsMaJiang[index].gameObject.SetActiveRecursively(true);
 				HandsMaJiang[index].StopSaoGuang();
 				index--;
@@ -880,13 +879,13 @@ public class UIManage : uiControl {
 
 
 		//conclose tools
-		Transform conpTtoolsPanel = panelSet.transform.FindChild("toolsbtn_pnl");
-		if(conpTtoolsPanel != null)
+		Transform toolsPanel = panelSet.transform.FindChild("toolsbtn_pnl");
+		if(toolsPanel != null)
 		{
-			int childCount = conpTtoolsPanel.childCount;
+			int childCount = toolsPanel.childCount;
 			for(int i=0;i<childCount;i++)
 			{
-				Transform tool = conpTtoolsPanel.GetChild(i);
+				Transform tool = toolsPanel.GetChild(i);
 				if( tool !=null && tool.collider !=null && tool.gameObject.active)
 				{
 					tool.collider.enabled = enable;
@@ -894,8 +893,8 @@ public class UIManage : uiControl {
 			}
 		}
 
-		if(conpTtoolsPanel != null && Screen.width>1200 &&Screen.height>700){
-			conpTtoolsPanel.localScale=new Vector3(1.2f,1.2f,1.2f);
+		if(toolsPanel != null && Screen.width>1200 &&Screen.height>700){
+			toolsPanel.localScale=new Vector3(1.2f,1.2f,1.2f);
 		}
 
 	}
@@ -1022,15 +1021,15 @@ public class UIManage : uiControl {
 	//动画显示处理
 	private IEnumerator show_hide_frm(Transform frm,Vector3 topos,bool visible){
 		int i=0;
-		float speed =10;
+		float steps =10;
 		Vector3 scale = frm.localScale;
 		Vector3 toscale = new Vector3(1,1,1);
 		if(visible==false){
 			toscale = new Vector3(0.01F,0.01F,0.01F);
 		}
-		while(i <speed){
-			frm.localScale = Vector3.Lerp(frm.localScale,toscale,i/speed);
-			frm.position = Vector3.Lerp(frm.position,topos,i/speed);
+		while(i <steps){
+			frm.localScale = Vector3.Lerp(frm.localScale,toscale,i/steps);
+			frm.position = Vector3.Lerp(frm.position,topos,i/steps);
 			i++;
 			yield return 1;
 		}		
@@ -1101,9 +1100,9 @@ public class UIManage : uiControl {
 				// The gangZa clone is placed at gangBtn's position, not at gangZaBtn's. This makes
 				// no visible difference, because SetOpBtnMajiangVal reparents it and ShowOperBtns
 				// repositions it.
-				Transform gangZaBtn_1 = Instantiate(gangZaBtn.transform,gangBtn.transform.position,gangBtn.transform.rotation)as Transform;
+				Transform gangZaTemp = Instantiate(gangZaBtn.transform,gangBtn.transform.position,gangBtn.transform.rotation)as Transform;
 				string paival = pai[j];
-				SetOpBtnMajiangVal(gangZaBtn_1,"7",opstr,4,paival,null);
+				SetOpBtnMajiangVal(gangZaTemp,"7",opstr,4,paival,null);
 			}
 		}
 		if(op_vals[5]=="1"){
@@ -1120,17 +1119,17 @@ public class UIManage : uiControl {
 			// A tile code is a one-character suit followed by one rank digit. The bian run is
 			// built around that rank: rank 2 gives ranks 0,1,2 and rank 6 gives 6,7,8. Any other
 			// rank leaves paival_1 full of nulls.
-			string at = paival.Substring(0,1);
-			int num = int.Parse(paival.Substring(1,1));
+			string suit = paival.Substring(0,1);
+			int rank = int.Parse(paival.Substring(1,1));
 			string[] paival_1 = new string[3];
-			if(num==2){
-				paival_1[0] = at+"0";
-				paival_1[1] = at+"1";
+			if(rank==2){
+				paival_1[0] = suit+"0";
+				paival_1[1] = suit+"1";
 				paival_1[2] = paival;
-			}else if(num ==6){
+			}else if(rank ==6){
 				paival_1[0] = paival;
-				paival_1[1] = at+"7";
-				paival_1[2] = at+"8";
+				paival_1[1] = suit+"7";
+				paival_1[2] = suit+"8";
 			}
 			SetOpBtnMajiangVal(bianTuan,"5",opstr,3,paival,paival_1);
 		}
@@ -1138,14 +1137,14 @@ public class UIManage : uiControl {
 		if(op_vals[7]=="1"){
 			Transform zhuanTuan = Instantiate(zuanBtn.transform,zuanBtn.transform.position,zuanBtn.transform.rotation)as Transform;
 			string paival =pai[0];
-			string at = paival.Substring(0,1);
-			int num = int.Parse(paival.Substring(1,1));
+			string suit = paival.Substring(0,1);
+			int rank = int.Parse(paival.Substring(1,1));
 			string[] paival_1 = new string[3];
 			// The zuan run is the claimed tile with one rank on each side. For example "34" gives
 			// "33","34","35"; a rank of 0 would give "3-1".
-			paival_1[0] = at + (num-1);
+			paival_1[0] = suit + (rank-1);
 			paival_1[1] = paival;
-			paival_1[2] = at+ (num+1);
+			paival_1[2] = suit+ (rank+1);
 			SetOpBtnMajiangVal(zhuanTuan,"4",opstr,3,paival,paival_1);
 		}
 		ShowOperBtns();
@@ -1409,24 +1408,24 @@ public class UIManage : uiControl {
 	public void SetRoomInfo( List<string[]> info){
 
 		GameManage.DebugMsg("房间数："+info.Count);
-		int isfu = 0;
+		int roomKind = 0;
 		for(int i=0;i<rooms.Length;i++){
 			rooms[i].gameObject.SetActiveRecursively(false);
 		}
 		// Assumes at most 6 rooms. Field [2] picks the background: 10 and above uses roomBG_5 and
 		// blank stats; otherwise fields [3..5] are shown.
 		for(var i=0;i<info.Count;i++){
-			isfu = int.Parse(info[i][2]);
+			roomKind = int.Parse(info[i][2]);
 			rooms[i].gameObject.SetActiveRecursively(true);
 			rooms[i].collider.enabled=true;
-			if(isfu>=10)
+			if(roomKind>=10)
 			{
 				roomBack[i].spriteName = "roomBG_5";
 				rooms[i].Find("diFen").GetComponent<UILabel>().text=System.String.Empty;
 				rooms[i].Find("fengDing").GetComponent<UILabel>().text=System.String.Empty;
 				rooms[i].Find("xianZhi").GetComponent<UILabel>().text=System.String.Empty;
 			}else{				
-				roomBack[i].spriteName = "roomBG_"+isfu;
+				roomBack[i].spriteName = "roomBG_"+roomKind;
 				rooms[i].Find("diFen").GetComponent<UILabel>().text=info[i][3];
 				rooms[i].Find("fengDing").GetComponent<UILabel>().text=info[i][4];
 				rooms[i].Find("xianZhi").GetComponent<UILabel>().text=info[i][5];
@@ -1594,7 +1593,7 @@ public class UIManage : uiControl {
 		string[] strs=str.Split(new char[]{','});
 		for(int i=0;i<2;i++)
 		{
-			RenWuMJ[i].SetVal((ushort)0,strs[i]);
+			RenWuMJ[i].SetVal(0,strs[i]);
 			RenWuMJ[i].SetChangeRGB(renWu_mjColor);
 			RenWuMJ[i].StopSaoGuang();
 		}
