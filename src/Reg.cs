@@ -240,8 +240,8 @@ public class Reg : MonoBehaviour {
 		  {
             System.Text.StringBuilder msg = new System.Text.StringBuilder(200);
             String tpsw = ZXBase.getMD5String(psw);
-            msg.Append(tpsw).Append('\x02');
-            msg.Append(realname).Append('\x02').Append(passnum).Append('\x02').Append(GameSdkConfig.Phone_Info);
+            msg.Append(tpsw).Append(GameSdkConfig.SEPARAT_CHAR);
+            msg.Append(realname).Append(GameSdkConfig.SEPARAT_CHAR).Append(passnum).Append(GameSdkConfig.SEPARAT_CHAR).Append(GameSdkConfig.Phone_Info);
             //注册客户端要使用新的数据库服务器连接
             GameManage.InitHhmjGameClient(-1);
 	        GameManage.GameState = GameManage.GameStateType.Reg_ing;
