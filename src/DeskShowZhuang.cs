@@ -40,10 +40,10 @@ public class DeskShowZhuang : MonoBehaviour
         }
         // Tens go to the first rect and units to the second. For example, 37 uses offset[3] and
         // offset[7], and 5 shows as a leading 0 then 5.
-        int idx2 = num % 10;
-        int idx1 = num / 10;
-        num_rect[0].material.mainTextureOffset = new Vector2(offset[idx1], 0);
-        num_rect[1].material.mainTextureOffset = new Vector2(offset[idx2], 0);
+        int units = num % 10;
+        int tens = num / 10;
+        num_rect[0].material.mainTextureOffset = new Vector2(offset[tens], 0);
+        num_rect[1].material.mainTextureOffset = new Vector2(offset[units], 0);
     }
 
     public void ShowZhuang(int mySeatID, int zhuangidx)

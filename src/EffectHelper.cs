@@ -38,12 +38,12 @@ public class EffectHelper : MonoBehaviour
                 break;
             case 5:
                 SoundHelper.PlaySound("effDianpao", SoundType.effectSound);
-                GameObject prf1 = Instantiate(this.prfDianPao, trans.position, Quaternion.identity) as GameObject;
-                Destroy(prf1, 1.5f);
+                GameObject dianPao = Instantiate(this.prfDianPao, trans.position, Quaternion.identity) as GameObject;
+                Destroy(dianPao, 1.5f);
                 break;
             case 6:
-                GameObject prf2 = Instantiate(this.prfZhiMo, trans.position, Quaternion.identity) as GameObject;
-                Destroy(prf2, 10.0f);
+                GameObject ziMo = Instantiate(this.prfZhiMo, trans.position, Quaternion.identity) as GameObject;
+                Destroy(ziMo, 10.0f);
                 break;
             default:
                 break;
@@ -58,47 +58,45 @@ public class EffectHelper : MonoBehaviour
         {
             case 1:
                 SoundHelper.PlaySound("effChi", SoundType.effectSound);
-                GameObject prf1 = Instantiate(this.ziChiPai, trans.position, trans.rotation) as GameObject;
-                prf1.transform.parent = trans;
-                prf1.animation.Play();
-                Destroy(prf1, 1.0f);
+                GameObject chi = Instantiate(this.ziChiPai, trans.position, trans.rotation) as GameObject;
+                chi.transform.parent = trans;
+                chi.animation.Play();
+                Destroy(chi, 1.0f);
                 break;
             case 2:
                 SoundHelper.PlaySound("effChi", SoundType.effectSound);
-                GameObject prf2 = Instantiate(this.ziPengPai, trans.position, trans.rotation) as GameObject;
-                prf2.transform.parent = trans;
-                prf2.animation.Play();
-                Destroy(prf2, 1.0f);
+                GameObject peng = Instantiate(this.ziPengPai, trans.position, trans.rotation) as GameObject;
+                peng.transform.parent = trans;
+                peng.animation.Play();
+                Destroy(peng, 1.0f);
                 break;
             case 3:
                 SoundHelper.PlaySound("effChi", SoundType.effectSound);
-                GameObject prf3 = Instantiate(this.ziGangPai, trans.position, trans.rotation) as GameObject;
-                prf3.transform.parent = trans;
-                prf3.animation.Play();
-                Destroy(prf3, 1.0f);
+                GameObject gang = Instantiate(this.ziGangPai, trans.position, trans.rotation) as GameObject;
+                gang.transform.parent = trans;
+                gang.animation.Play();
+                Destroy(gang, 1.0f);
                 break;
             case 4:
                 SoundHelper.PlaySound("effHu", SoundType.effectSound);
-                GameObject prf5 = Instantiate(this.ziHuPai, trans.position, trans.rotation) as GameObject;
-                prf5.transform.parent = trans;
-                prf5.animation.Play();
-                Destroy(prf5, 1.0f);
+                GameObject hu = Instantiate(this.ziHuPai, trans.position, trans.rotation) as GameObject;
+                hu.transform.parent = trans;
+                hu.animation.Play();
+                Destroy(hu, 1.0f);
                 break;
-            // Type 5 uses ziZuanPai and type 6 uses ziBianPai, so the prefab variable names do not
-            // follow type order.
             case 5:
                 SoundHelper.PlaySound("effHu", SoundType.effectSound);
-                GameObject prf4 = Instantiate(this.ziZuanPai, trans.position, trans.rotation) as GameObject;
-                prf4.transform.parent = trans;
-                prf4.animation.Play();
-                Destroy(prf4, 1.0f);
+                GameObject zuan = Instantiate(this.ziZuanPai, trans.position, trans.rotation) as GameObject;
+                zuan.transform.parent = trans;
+                zuan.animation.Play();
+                Destroy(zuan, 1.0f);
                 break;
             case 6:
                 SoundHelper.PlaySound("effHu", SoundType.effectSound);
-                GameObject prf6 = Instantiate(this.ziBianPai, trans.position, trans.rotation) as GameObject;
-                prf6.transform.parent = trans;
-                prf6.animation.Play();
-                Destroy(prf6, 1.0f);
+                GameObject bian = Instantiate(this.ziBianPai, trans.position, trans.rotation) as GameObject;
+                bian.transform.parent = trans;
+                bian.animation.Play();
+                Destroy(bian, 1.0f);
                 break;
             default:
                 break;

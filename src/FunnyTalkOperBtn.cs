@@ -16,10 +16,9 @@ public class FunnyTalkOperBtn : uiControl
         // skipping.
         if (this.funnyTalkID != string.Empty && this.funnyTalkID.Length > 0)
         {
-            JGame.Comm.GameClient gc = GameManage.m_GameClient;
             // Sends "F" followed by the ID, then hides the quick-chat buttons and plays the sound
             // locally for seat 0.
-            gc.sendDataToGameClient("F" + this.funnyTalkID);
+            GameManage.m_GameClient.sendDataToGameClient("F" + this.funnyTalkID);
             UIManage.getInstance().SetFunnyTalkBtnsVisible(false);
             UIManage.getInstance().doPlayFunnyTalkSound(0, funnyTalkID, funnyTalkLabel.text);
         }

@@ -124,10 +124,10 @@ public class GameSdkConfig
 		}
 		return isSClickPutCard;
 	}
-	public static void SetSClickPutCard(bool aflag){
-		isSClickPutCard = aflag;
+	public static void SetSClickPutCard(bool isSClick){
+		isSClickPutCard = isSClick;
 		int putNum = 0;
-		if (aflag)
+		if (isSClick)
 			putNum = 1;
 		PlayerPrefs.SetInt (PrefsCfg_Key [4], putNum);
 	}
@@ -139,16 +139,16 @@ public class GameSdkConfig
     }
     public static MobileType GetMobileType()
     {
-        float bint = (float)Screen.width / (float)Screen.height;
-        if (bint < 1.34f)       // 4:3 is 1.34
+        float rate = (float)Screen.width / (float)Screen.height;
+        if (rate < 1.34f)       // 4:3 is 1.34
         {
             m_mobileType = MobileType.iPad;
         }
-        else if (Mathf.Abs(bint - 1.77f) < 0.1f) // 16:9 is 1.77
+        else if (Mathf.Abs(rate - 1.77f) < 0.1f) // 16:9 is 1.77
         {
             m_mobileType = MobileType.iPhone5_android;
         }
-        else if (Mathf.Abs(bint - 1.50f) < 0.1f) //1.5 is 3:2
+        else if (Mathf.Abs(rate - 1.50f) < 0.1f) //1.5 is 3:2
         {
             m_mobileType = MobileType.iPhone4;
         }

@@ -13,11 +13,11 @@ public class PlayerPKInfo
     public int paiType;
     public short[] pkArr;
     public Pk[] pkSArr;
-    public PlayerPKInfo(int idx, int anitype, short[] arr)
+    public PlayerPKInfo(int idx, int paiType, short[] arr)
     {
         index = idx;
         pkArr = arr;
-        paiType = anitype;
+        this.paiType = paiType;
     }
     public PlayerPKInfo(int idx, short[] arr)
     {
@@ -25,11 +25,11 @@ public class PlayerPKInfo
         pkArr = arr;
     }
 
-    public PlayerPKInfo(int idx, int anitype, Pk[] arr)
+    public PlayerPKInfo(int idx, int paiType, Pk[] arr)
     {
         index = idx;
         pkSArr = arr;
-        paiType = anitype;
+        this.paiType = paiType;
     }
     public PlayerPKInfo(int idx, Pk[] arr)
     {

@@ -98,9 +98,8 @@ public class Login : MonoBehaviour
 		if (this.is_tab)
 		{
 			this.start = Time.time;
-			int tmp = (this.tab_now + 1) % this.tablist.Count;
-			this.tab_now = tmp;
-			UICamera.selectedObject = this.tablist[tmp];
+			this.tab_now = (this.tab_now + 1) % this.tablist.Count;
+			UICamera.selectedObject = this.tablist[this.tab_now];
 		}
 		else if (Time.time - this.start >= this.timelen)
 		{
@@ -327,8 +326,7 @@ public class Login : MonoBehaviour
 
 	private void SetDown(Transform ob)
 	{
-		Transform node = ob;
-		node.gameObject.active = false;
+		ob.gameObject.active = false;
 		for (int i = 0; i < ob.childCount; i++)
 		{
 			this.SetDown(ob.GetChild(i));

@@ -16,7 +16,7 @@ public class Majiang : BasePai {
     }
 
     /// <summary>
-    /// Unused in the shown code; a 3.6 by 3.6 square centred on the origin.
+    /// Unused; a 3.6 by 3.6 square centred on the origin.
     /// </summary>
     private Rect holeArea = new Rect(-1.8f, -1.8f, 3.6f, 3.6f);
 

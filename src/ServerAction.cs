@@ -174,9 +174,9 @@ public class ServerAction : MonoBehaviour
                     case '@':
                         // Two-character type: datastr[1] is the subcode and the payload starts at
                         // index 2.
-                        char type1 = datastr[1];
+                        char subCode = datastr[1];
                         string msgstr = datastr.Substring(2);
-                        switch (type1)
+                        switch (subCode)
                         {
                             case 'D':   //305指令 聊天信息返回                               
                                 gmanage.RecountComm(msgstr);

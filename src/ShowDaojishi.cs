@@ -154,7 +154,7 @@ public class ShowDaojishi : uiControl {
         if (prograssbar != null)
         {
             // Update checks for expiry before this runs again, so process stays between 0 and 1.
-            float process =(float) (passTime / expTime);
+            float process = passTime / expTime;
             float newX = Mathf.Lerp(tiaoScale.x, 0, process);
             tiao.localScale = new Vector3(newX,tiaoScale.y,tiaoScale.z);   
             // Shifting by half the lost width keeps the +X edge fixed while the bar shrinks, for a
