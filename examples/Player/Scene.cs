@@ -28,7 +28,7 @@ public static class Scene
 		PlayerPrefs.FilePath = prefsFile;
 	}
 
-	/// <summary>Makes the roots (Awake runs on AddComponent) and links the references a job depends on, before the first Tick.</summary>
+	/// <summary>Makes the roots (Awake runs on AddComponent) and links the references the game's scripts depend on, before the first Tick.</summary>
 	public static void Build()
 	{
 		foreach (Type t in Roots)

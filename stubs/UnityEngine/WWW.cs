@@ -20,7 +20,6 @@ namespace UnityEngine
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         volatile bool done;
         string body, failure;
-        byte[] raw;
 
         public string url { get; }
         public bool isDone => done;
@@ -28,7 +27,7 @@ namespace UnityEngine
         public string error { get { Wait(); return failure; } }
         public string text { get { Wait(); return body ?? ""; } }
 
-        public WWW(string url) : this(url, (WWWForm)null) { }
+        public WWW(string url) : this(url, null) { }
         public WWW(string url, WWWForm form)
         {
             this.url = url;
@@ -39,7 +38,7 @@ namespace UnityEngine
                     HttpResponseMessage resp = form == null
                         ? await client.GetAsync(url)
                         : await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
-                    raw = await resp.Content.ReadAsByteArrayAsync();
+                    byte[] raw = await resp.Content.ReadAsByteArrayAsync();
                     body = Encoding.UTF8.GetString(raw);
                     if (!resp.IsSuccessStatusCode) failure = (int)resp.StatusCode + " " + resp.ReasonPhrase;
                 }

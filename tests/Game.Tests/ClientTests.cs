@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The client library against a listener playing the server (issue 4).</summary>
+/// <summary>The client library against a listener playing the server.</summary>
 public class ClientTests
 {
 	private const char SEP = FakeServer.SEP;

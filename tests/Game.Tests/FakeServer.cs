@@ -12,7 +12,7 @@ using System.Threading;
 /// </summary>
 public sealed class FakeServer : IDisposable
 {
-	public const char SEP = '\u0002';
+	public const char SEP = GameSdkConfig.SEPARAT_CHAR;
 	private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 	private readonly BlockingCollection<string> lines = new BlockingCollection<string>();
 	private TcpClient client;

@@ -6,13 +6,13 @@ using System.Text;
 using System.Threading;
 using Xunit;
 
-/// <summary>Bank, exchange and recharge (jobs 20–22) against a listener playing the web pages (issue 10).</summary>
+/// <summary>Bank, exchange and recharge against a listener playing the web pages.</summary>
 public class WebTests
 {
 	private const string Item = "UIGameTools/SafePanel/itemPanel/";
 	private const string Card = "UIGameTools/RechangePanel/dapai8/";
 	// the pages get the md5 of the password typed at login, "save password" ticked or not
-	private static readonly string Login = "userid=10001&userpsw=" + ZXBase.getMD5String("secret77");
+	private static readonly string LoginFields = "userid=10001&userpsw=" + ZXBase.getMD5String("secret77");
 
 	[Fact]
 	public void BankSetsItsPasswordThenDepositsAndWithdraws()
@@ -20,12 +20,12 @@ public class WebTests
 		using FakeServer server = Game.Start();
 		using Pages pages = new Pages();
 		Game.LogIn(server);
-		Assert.Equal("/bank/index.asp " + Login, pages.Post("bank/index.asp", "18800,12,500,0,0,0", "SafeBtnClick"));
+		Assert.Equal("/bank/index.asp " + LoginFields, pages.Post("bank/index.asp", "18800,12,500,0,0,0", "SafeBtnClick"));
 		Assert.Equal("您还没设置保险箱密码，请设置保险箱密码！", Game.Label(Item + "Error"));
 
 		Type(1, "abcdefg");
 		Type(2, "abcdefg");
-		Assert.Equal("/bank/setpsw.asp " + Login + "&bankpsw=" + ZXBase.getMD5String("abcdefg"), pages.Post("bank/setpsw.asp", "1保险箱密码设置成功！", "Safe_Ok_OnClick"));
+		Assert.Equal("/bank/setpsw.asp " + LoginFields + "&bankpsw=" + ZXBase.getMD5String("abcdefg"), pages.Post("bank/setpsw.asp", "1保险箱密码设置成功！", "Safe_Ok_OnClick"));
 		Assert.Equal("保险箱密码设置成功！", Game.Label(Item + "Error"));
 		Game.Click("UIGameTools", "Safe_Return_OnClick");
 		Assert.Equal("8800", Game.Label("UIGameTools/SafePanel/main/LabelOutDou"));
@@ -45,7 +45,7 @@ public class WebTests
 			Type(2, s[1]);
 			Type(3, s[2]);
 			string psw = s[2].Length > 0 ? "&bankpsw=" + ZXBase.getMD5String(s[2]) : "";
-			Assert.Equal("/bank/" + s[3] + ".asp " + Login + psw + "&putmoney=" + s[1], pages.Post("bank/" + s[3] + ".asp", s[4], "Safe_Ok_OnClick"));
+			Assert.Equal("/bank/" + s[3] + ".asp " + LoginFields + psw + "&putmoney=" + s[1], pages.Post("bank/" + s[3] + ".asp", s[4], "Safe_Ok_OnClick"));
 			Assert.Equal(s[5], Game.Label(Item + "Error"));
 			Assert.Equal(s[6], Game.Label(Item + "lbltxt_0"));
 			Assert.Equal(s[7], Game.Label(Item + "lbltxt_1"));
@@ -118,7 +118,7 @@ public class WebTests
 		}
 		Assert.Equal(1, pages.Count);
 		Type(3, "newpass1");
-		Assert.Equal("/bank/setpsw.asp " + Login + "&oldbankpsw=" + ZXBase.getMD5String("abcdefg") + "&bankpsw=" + ZXBase.getMD5String("newpass1"),
+		Assert.Equal("/bank/setpsw.asp " + LoginFields + "&oldbankpsw=" + ZXBase.getMD5String("abcdefg") + "&bankpsw=" + ZXBase.getMD5String("newpass1"),
 			pages.Post("bank/setpsw.asp", "0旧保险箱密码不正确", "Safe_Ok_OnClick"));
 		Assert.Equal("旧保险箱密码不正确", Game.Label(Item + "Error"));
 	}
@@ -129,7 +129,7 @@ public class WebTests
 		using FakeServer server = Game.Start();
 		using Pages pages = new Pages();
 		Game.LogIn(server);
-		Assert.Equal("/pxtdou/index.asp " + Login, pages.Post("pxtdou/index.asp", "18800,500;200,600,40000,150000,12", "OnExchangeClick"));
+		Assert.Equal("/pxtdou/index.asp " + LoginFields, pages.Post("pxtdou/index.asp", "18800,500;200,600,40000,150000,12", "OnExchangeClick"));
 		Assert.Equal("8800", Game.Label("UIGameTools/ExchangePanel/offset/Dou"));
 		Assert.Equal("500", Game.Label("UIGameTools/ExchangePanel/offset/PangXie"));
 		Assert.Equal("200", Game.Label("UIGameTools/ExchangePanel/offset/btnA/hnum_0"));
@@ -141,7 +141,7 @@ public class WebTests
 		Assert.Equal(1, pages.Count);
 		Game.Click("UIMsgBox/btnOk");
 
-		Assert.Equal("/pxtdou/ptdou.asp " + Login + "&actype=0", pages.Post("pxtdou/ptdou.asp", "148800,300", "OnExBtnAClick"));
+		Assert.Equal("/pxtdou/ptdou.asp " + LoginFields + "&actype=0", pages.Post("pxtdou/ptdou.asp", "148800,300", "OnExBtnAClick"));
 		Assert.Equal("螃蟹换豆成功！所得豆已加到您随身豆中。", Game.Label("UIMsgBox/Label"));
 		Assert.Equal("48800", Game.Label("UIGameTools/ExchangePanel/offset/Dou"));
 		Assert.Equal("48800", Game.Label("UIManage/pNick/Button_Nick0/Labelcoin2"));
