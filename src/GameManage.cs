@@ -63,8 +63,8 @@ public class GameManage : MonoBehaviour
 	
 	private Resolution[] resoList;
 	
-	private static NetworkReachability c_net_state = 0;
-	private static NetworkReachability use_net_state = 0;
+	private static NetworkReachability c_net_state = NetworkReachability.NotReachable;
+	private static NetworkReachability use_net_state = NetworkReachability.NotReachable;
 	
 	private static float t_check_net = 0.0f;
 	
@@ -1317,7 +1317,7 @@ public class GameManage : MonoBehaviour
 		
 		if(TableDesk.Players[pos] != null)
 		{
-			TableDesk.Players[pos].State=11;
+			TableDesk.Players[pos].State=Player.STATE_READY;
 		}else
 		{
 			UIManage.SpriteState[pos].enabled=true;
